@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using Debug = System.Diagnostics.Debug;
-using Zaldevex.Persistence;
 using Util=Zaldevex.Utility;
 
 namespace Zaldevex
@@ -63,7 +62,7 @@ namespace Zaldevex
 
             this.ActionBar.SetBackgroundDrawable(new Android.Graphics.Drawables.ColorDrawable(ZaldevexApp.BackgroundColor));
 
-            SetContentView(Resource.Layout.Song);
+            SetContentView(Resource.Layout.ActivitySong);
 
             this.InitializeTTS();
 
@@ -79,7 +78,7 @@ namespace Zaldevex
 		{
 			// Load the main menu?
 			if (menu.Size () == 0) {
-				this.MenuInflater.Inflate (Resource.Menu.song, menu);
+				this.MenuInflater.Inflate (Resource.Menu.SongOptionsMenu, menu);
 				if (Android.OS.Build.VersionCodes.P <= Build.VERSION.SdkInt) {
 					menu.SetGroupDividerEnabled (true);
 				}
@@ -89,15 +88,15 @@ namespace Zaldevex
 			var settings = svc.GetSettings();
 
 
-			menu.FindItem(Resource.Id.action_hideChords).SetChecked(settings.HideChords);
+			menu.FindItem(Resource.Id._miLyricsOnly).SetChecked(settings.HideChords);
 
 			var menuIdsToFontSizes = new Dictionary<int, SongFontSize> ()
 			                    {
-									{Resource.Id.action_fontSizeSmall,SongFontSize.Small},
-									{Resource.Id.action_fontSizeMedium,SongFontSize.Medium},
-									{Resource.Id.action_fontSizeLarge,SongFontSize.Large},
-									{Resource.Id.action_fontSizeLarger,SongFontSize.Larger},
-									{Resource.Id.action_fontSizeLargest,SongFontSize.Largest}
+									{Resource.Id._miFontSmall,SongFontSize.Small},
+									{Resource.Id._miFontMedium,SongFontSize.Medium},
+									{Resource.Id._miFontLarge,SongFontSize.Large},
+									{Resource.Id._miFontLarger,SongFontSize.Larger},
+									{Resource.Id._miFontLargest,SongFontSize.Largest}
 			                    };
 
 			foreach (int menuId in menuIdsToFontSizes.Keys)
@@ -116,21 +115,21 @@ namespace Zaldevex
 			case Android.Resource.Id.Home:
 				OnBackPressed ();
 				return true;
-			case Resource.Id.action_watchOnYouTube:
+			case Resource.Id._miYouTube:
 				this.PauseScrolling();
 				this.GoToYouTube();
 				return true;
-			case Resource.Id.action_refreshSongData:
+			case Resource.Id._miDownloadLatest:
 				this.PauseScrolling ();
 				this.GetSongData (true);
 				return true;
-			case Resource.Id.action_settings:
+			case Resource.Id._miSettings:
 				this.PauseScrolling ();
 				var settingsIntent = new Intent(this, typeof(SettingsActivity));
 				this.StartActivityForResult (settingsIntent, 1);
-				this.OverridePendingTransition(Resource.Animation.activity_slide_open_from_left, Resource.Animation.activity_slide_close_from_left);
+				this.OverridePendingTransition(Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft);
 				return true;
-			case Resource.Id.action_hideChords:
+			case Resource.Id._miLyricsOnly:
 				this.PauseScrolling ();
 				settings.HideChords = !settings.HideChords;
 				svc.SetSettings (settings);
@@ -140,11 +139,11 @@ namespace Zaldevex
 					this.PauseScrolling ();
 					var menuIdsToFontSizes = new Dictionary<int, SongFontSize> ()
 			                    {
-									{Resource.Id.action_fontSizeSmall,SongFontSize.Small},
-									{Resource.Id.action_fontSizeMedium,SongFontSize.Medium},
-									{Resource.Id.action_fontSizeLarge,SongFontSize.Large},
-									{Resource.Id.action_fontSizeLarger,SongFontSize.Larger},
-									{Resource.Id.action_fontSizeLargest,SongFontSize.Largest}
+									{Resource.Id._miFontSmall,SongFontSize.Small},
+									{Resource.Id._miFontMedium,SongFontSize.Medium},
+									{Resource.Id._miFontLarge,SongFontSize.Large},
+									{Resource.Id._miFontLarger,SongFontSize.Larger},
+									{Resource.Id._miFontLargest,SongFontSize.Largest}
 			                    };
 
 					if (menuIdsToFontSizes.Keys.Contains (item.ItemId)) {
@@ -200,39 +199,39 @@ namespace Zaldevex
 			this.ActionBar.Title = SongActivity.Song.Info.Title;
 			this.ActionBar.Subtitle = SongActivity.Song.Info.Artist;
 
-            _imgGoToStart = FindViewById<ImageView>(Resource.Id.imgGoToStart);
+            _imgGoToStart = FindViewById<ImageView>(Resource.Id._imgGoToStart);
 			_imgGoToStart.Click += _imgGoToStart_Click;
 
-			_imgPause = FindViewById<ImageView>(Resource.Id.imgPause);
+			_imgPause = FindViewById<ImageView>(Resource.Id._imgPause);
 			_imgPause.Click += _imgPause_Click;
 
-			_imgPlay = FindViewById<ImageView>(Resource.Id.imgPlay);
+			_imgPlay = FindViewById<ImageView>(Resource.Id._imgPlay);
 			_imgPlay.Click += _imgPlay_Click;
 
-			_imgSlow= FindViewById<ImageView>(Resource.Id.imgSlow);
+			_imgSlow= FindViewById<ImageView>(Resource.Id._imgSlow);
 			_imgSlow.Click += _imgSlow_Click;
 
-			_imgFast = FindViewById<ImageView>(Resource.Id.imgFast);
+			_imgFast = FindViewById<ImageView>(Resource.Id._imgFast);
 			_imgFast.Click += _imgFast_Click;
 
-			_btnScrollMode = FindViewById<Button>(Resource.Id.btnScrollMode);
+			_btnScrollMode = FindViewById<Button>(Resource.Id._btnScrollMode);
 			Util.ButtonHelper.SetColors(_btnScrollMode, Color.ParseColor("#DAA520"), Color.Black);
 			_btnScrollMode.Click += _btnScrollMode_Click;
 
-			_lblSecsToWait = FindViewById<TextView>(Resource.Id.lblSecsToWait);
+			_lblSecsToWait = FindViewById<TextView>(Resource.Id._lblSecsToWait);
 			_lblSecsToWait.Click += _lblSecsToWait_Click;
 
-            _lblScrollSpeed = FindViewById<TextView>(Resource.Id.lblScrollSpeed);
+            _lblScrollSpeed = FindViewById<TextView>(Resource.Id._lblScrollSpeed);
 
-            _headerCtrl = FindViewById<SongHeaderControl>(Resource.Id.headerCtrl);
+            _headerCtrl = FindViewById<SongHeaderControl>(Resource.Id._headerCtrl);
             _headerCtrl.OnCustomCapoPositionChanged += _headerCtrl_OnCustomCapoPositionChanged;
             _headerCtrl.OnTransposed += _headerCtrl_OnTransposed;
             _headerCtrl.OnFavorited += _headerCtrl_OnFavorited;
 
-            _layoutParts = FindViewById<LinearLayout>(Resource.Id.layoutParts);
-            _scrollView = FindViewById<ScrollView>(Resource.Id.scrollView);
-			_separator = FindViewById<View> (Resource.Id.separator);
-			_layoutPlaybackToolbar = FindViewById<LinearLayout> (Resource.Id.layoutPlaybackToolbar);
+            _layoutParts = FindViewById<LinearLayout>(Resource.Id._layoutParts);
+            _scrollView = FindViewById<ScrollView>(Resource.Id._scrollView);
+			_separator = FindViewById<View> (Resource.Id._separator);
+			_layoutPlaybackToolbar = FindViewById<LinearLayout> (Resource.Id._layoutPlaybackToolbar);
 			_layoutPlaybackToolbar.SetBackgroundColor (ZaldevexApp.BackgroundColor);
 
 			this.InitializeScroller ();
@@ -316,7 +315,7 @@ namespace Zaldevex
 			YouTubeActivity.Song = SongActivity.Song;
 			var youTubeIntent = new Intent(this, typeof(YouTubeActivity));
 			this.StartActivity (youTubeIntent);
-			this.OverridePendingTransition(Resource.Animation.activity_slide_open_from_left, Resource.Animation.activity_slide_close_from_left);
+			this.OverridePendingTransition(Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft);
 		}
 
         private void DisplayScrollSpeed()
@@ -328,7 +327,7 @@ namespace Zaldevex
 		{
 			_scroller.Stop ();
 
-			var anim = Android.Views.Animations.AnimationUtils.LoadAnimation(this, Resource.Animation.flash);
+			var anim = Android.Views.Animations.AnimationUtils.LoadAnimation(this, Resource.Animation.ImageButton);
 
 			// What we really want to do is to stick a Stop button in the place of the Pause button
 			// but currently couldn't find a way to do this.
@@ -405,7 +404,7 @@ namespace Zaldevex
 
         private void _imgGoToStart_Click(object sender, EventArgs e)
         {
-            var anim = Android.Views.Animations.AnimationUtils.LoadAnimation(this, Resource.Animation.flash);
+            var anim = Android.Views.Animations.AnimationUtils.LoadAnimation(this, Resource.Animation.ImageButton);
 			anim.AnimationEnd += (object s, Animation.AnimationEndEventArgs eventArgs) => {
                 this.PauseScrolling ();
                 _scroller.GoToStart();
@@ -417,7 +416,7 @@ namespace Zaldevex
 
         private void _imgPlay_Click(object sender, EventArgs e)
         {
-			var anim = Android.Views.Animations.AnimationUtils.LoadAnimation(this, Resource.Animation.flash);
+			var anim = Android.Views.Animations.AnimationUtils.LoadAnimation(this, Resource.Animation.ImageButton);
 			anim.AnimationEnd += (object s, Animation.AnimationEndEventArgs eventArgs) => {
 
 				if (_scroller is SongScrollerContinuous) {
@@ -480,7 +479,7 @@ namespace Zaldevex
 			else
 				SongActivity.Song.Attributes.ContinuousSpeed = _scroller.Speed;
 
-			var anim = Android.Views.Animations.AnimationUtils.LoadAnimation(this, Resource.Animation.flash);
+			var anim = Android.Views.Animations.AnimationUtils.LoadAnimation(this, Resource.Animation.ImageButton);
 			_imgSlow.StartAnimation (anim);
         }
 
@@ -499,7 +498,7 @@ namespace Zaldevex
 			else
 				SongActivity.Song.Attributes.ContinuousSpeed = _scroller.Speed;
 
-			var anim = Android.Views.Animations.AnimationUtils.LoadAnimation(this, Resource.Animation.flash);
+			var anim = Android.Views.Animations.AnimationUtils.LoadAnimation(this, Resource.Animation.ImageButton);
 			_imgFast.StartAnimation (anim);
         }
 
@@ -600,7 +599,7 @@ namespace Zaldevex
 
 			var youTubeIntent = new Intent(this, typeof(YouTubeActivity));
 			this.StartActivity (youTubeIntent);
-			this.OverridePendingTransition(Resource.Animation.activity_slide_open_from_left, Resource.Animation.activity_slide_close_from_left);
+			this.OverridePendingTransition(Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft);
         }
 
 		private void _scroller_OnPlaybackFinished (object sender, int e)

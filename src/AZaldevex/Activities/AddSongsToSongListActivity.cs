@@ -32,7 +32,7 @@ namespace Zaldevex
 
             ActionBar.SetBackgroundDrawable( new Android.Graphics.Drawables.ColorDrawable( ZaldevexApp.BackgroundColor ) );
 
-            SetContentView( Resource.Layout.LtAddSongsToListActivity );
+            SetContentView( Resource.Layout.ActivityAddSongsToSongList );
 
             InitializeTTS();
 
@@ -44,17 +44,17 @@ namespace Zaldevex
         public override bool OnPrepareOptionsMenu( IMenu menu ) {
             if( menu.Size() == 0 ) {
                 // Create options menu
-                MenuInflater.Inflate( Resource.Menu.MenuSongs, menu );
+                MenuInflater.Inflate( Resource.Menu.AddSongsToSongListOptionsMenu, menu );
                 if( (int)Android.OS.Build.VERSION.SdkInt >= 28 )
                     menu.SetGroupDividerEnabled( true );
-                _miShowSongDurations = menu.FindItem( Resource.Id.miShowSongDurations );
+                _miShowSongDurations = menu.FindItem( Resource.Id._miShowSongDurations );
 
                 IZaldevexService svc = new ZaldevexService( FilesDir.Path );
 
                 _miShowSongDurations.SetChecked( svc.GetSettings().ShowSongDurations );
 
                 // We set up the SearchView here because it can't be created from XML using ActionProvider, and we need a reference to it in this same class
-                var miFilter = menu.FindItem( Resource.Id.miFilter );
+                var miFilter = menu.FindItem( Resource.Id._miSearch );
                 _searchView = (SearchView)miFilter.ActionView;
                 _searchView.SetMaxWidth( int.MaxValue );
                 _searchView.SetQueryHint( "Search songs" );
@@ -69,7 +69,7 @@ namespace Zaldevex
                     OnBackPressed();
                     return true;
 
-                case Resource.Id.miShowSongDurations:
+                case Resource.Id._miShowSongDurations:
                     var settings = svc.GetSettings();
                     settings.ShowSongDurations = !settings.ShowSongDurations;
                     svc.SetSettings( settings );
@@ -77,17 +77,17 @@ namespace Zaldevex
                     _adapter.ShowSongDurations = settings.ShowSongDurations;
                     return true;
 
-                case Resource.Id.miSort:
+                case Resource.Id._miSort:
                     var sortSpec = svc.GetSongSortSpec();
                     var sortDlg = new DlgSongListSort( this, sortSpec );
                     sortDlg.OnDialogClosed += sortDlg_OnDialogClosed;
                     sortDlg.ShowDialog();
                     return true;
 
-                case Resource.Id.miSettings:
+                case Resource.Id._miSettings:
                     var stgIntent = new Intent( this, typeof( SettingsActivity ) );
                     StartActivityForResult( stgIntent, 1 );
-                    OverridePendingTransition( Resource.Animation.slide_in_right, Resource.Animation.slide_out_left );
+                    OverridePendingTransition( Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft );
                     return true;
             }
             return base.OnOptionsItemSelected( item );
@@ -127,17 +127,17 @@ namespace Zaldevex
 
         private void InitializeView() {
             // Hook up events and set control defaults
-            _chkSelectAll = FindViewById<CheckBox>( Resource.Id.chkSelectAll );
+            _chkSelectAll = FindViewById<CheckBox>( Resource.Id._chkSelectAll );
             _chkSelectAll.Click += _chkSelectAll_Click;
-            _lblTotalSelected = FindViewById<TextView>( Resource.Id.lblTotalSelected );
-            _fabOK = FindViewById<FloatingActionButton>( Resource.Id.btnOK );
+            _lblTotalSelected = FindViewById<TextView>( Resource.Id._lblTotalSelected );
+            _fabOK = FindViewById<FloatingActionButton>( Resource.Id._fabOK );
             _fabOK.Click += _fabOK_Click;
 
             var svc = new ZaldevexService( FilesDir.Path );
             var sortSpec = svc.GetSongSortSpec();
             var settings = svc.GetSettings();
             _adapter = new SongsAdapter( this, new List<Song>(), sortSpec, settings.ShowSongDurations );
-            _listViewSongs = FindViewById<RecyclerView>( Resource.Id.listViewSongs );
+            _listViewSongs = FindViewById<RecyclerView>( Resource.Id._listViewSongs );
             _listViewSongs.SetAdapter( _adapter );
             _listViewSongs.SetLayoutManager( new LinearLayoutManager( this ) );
 

@@ -20,7 +20,7 @@ namespace Zaldevex
 
             ActionBar.SetBackgroundDrawable( new Android.Graphics.Drawables.ColorDrawable( ZaldevexApp.BackgroundColor ) );
 
-            SetContentView( Resource.Layout.LtArtistsActivity );
+            SetContentView( Resource.Layout.ActivityArtists );
 
             InitializeTTS();
 
@@ -33,10 +33,10 @@ namespace Zaldevex
             if( menu.Size() == 0 ) {
                 // Create options menu
 
-                MenuInflater.Inflate( Resource.Menu.MenuArtists, menu );
+                MenuInflater.Inflate( Resource.Menu.ArtistsOptionsMenu, menu );
 
                 // We set up the SearchView here because it can't be created from XML using ActionProvider, and we need a reference to it in this same class
-                var miFilter = menu.FindItem( Resource.Id.miFilter );
+                var miFilter = menu.FindItem( Resource.Id._miSearch );
                 _searchView = (SearchView)miFilter.ActionView;
                 _searchView.SetMaxWidth( int.MaxValue );
                 _searchView.SetQueryHint( "Search artists" );
@@ -50,11 +50,11 @@ namespace Zaldevex
                     OnBackPressed();
                     return true;
 
-                case Resource.Id.miUpdateSongs:
+                case Resource.Id._miDownloadLatest:
                     GetArtists( true );
                     return true;
 
-                case Resource.Id.miSort:
+                case Resource.Id._miSort:
                     var svc = new ZaldevexService( FilesDir.Path );
                     var sortSpec = svc.GetArtistSortSpec();
                     var sortDlg = new DlgArtistListSort( this, sortSpec );
@@ -62,10 +62,10 @@ namespace Zaldevex
                     sortDlg.ShowDialog();
                     return true;
 
-                case Resource.Id.miSettings:
+                case Resource.Id._miSettings:
                     var stgIntent = new Intent( this, typeof( SettingsActivity ) );
                     StartActivityForResult( stgIntent, 1 );
-                    OverridePendingTransition( Resource.Animation.slide_in_right, Resource.Animation.slide_out_left );
+                    OverridePendingTransition( Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft );
                     return true;
             }
             return base.OnOptionsItemSelected( item );
@@ -82,7 +82,7 @@ namespace Zaldevex
             else {
                 var data = new Intent();
                 SetResult( Result.Canceled, data );
-                OverridePendingTransition( Resource.Animation.slide_in_left, Resource.Animation.slide_out_right );
+                OverridePendingTransition( Resource.Animation.SlideInFromLeft, Resource.Animation.SlideOutToRight );
                 Finish();
             }
         }
@@ -101,13 +101,13 @@ namespace Zaldevex
             var intent = new Intent( this, typeof( SongsByArtistActivity ) );
             SongsByArtistActivity.Artist = artist;
             StartActivity( intent );
-            OverridePendingTransition( Resource.Animation.slide_in_right, Resource.Animation.slide_out_left );
+            OverridePendingTransition( Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft );
         }
 
         private void InitializeView() {
             var svc = new ZaldevexService( FilesDir.Path );
             _adapter = new ArtistsAdapter( this, new List<Artist>(), svc.GetArtistSortSpec() );
-            _listViewArtists = FindViewById<RecyclerView>( Resource.Id.listViewArtists );
+            _listViewArtists = FindViewById<RecyclerView>( Resource.Id._listViewArtists );
             _listViewArtists.SetAdapter( _adapter );
             _listViewArtists.SetLayoutManager( new LinearLayoutManager( this ) );
 

@@ -65,7 +65,7 @@ namespace Zaldevex
             imm.HideSoftInputFromWindow( view.WindowToken, 0 );
         }
         protected void ShowStatusMessage( StatusMessageType msgType, string message ) {
-            var txtStatusMessage = FindViewById<TextView>( Resource.Id.txtStatusMessage );
+            var txtStatusMessage = FindViewById<TextView>( Resource.Id._lblStatusBar );
             if( txtStatusMessage == null ) {
                 Toast.MakeText( this, message, ToastLength.Short ).Show();
             }
@@ -84,7 +84,7 @@ namespace Zaldevex
             }
         }
         protected void HideStatusMessage() {
-            var txtStatusMessage = FindViewById<TextView>( Resource.Id.txtStatusMessage );
+            var txtStatusMessage = FindViewById<TextView>( Resource.Id._lblStatusBar );
             if( txtStatusMessage != null ) {
                 txtStatusMessage.Text = string.Empty;
                 txtStatusMessage.SetBackgroundColor( Color.Transparent );
@@ -92,7 +92,7 @@ namespace Zaldevex
             }
         }
         protected void ShowProgressBar( bool show ) {
-            var prgLoading = FindViewById<ProgressBar>( Resource.Id.prgLoading );
+            var prgLoading = FindViewById<ProgressBar>( Resource.Id._progressBar );
             if( prgLoading != null )
                 prgLoading.Visibility = show ? ViewStates.Visible : ViewStates.Invisible;
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 using Android.Runtime;
-using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Widget;
 
@@ -34,7 +33,7 @@ namespace Zaldevex
 		{
 			View view = convertView; // re-use an existing view, if one is available
 			if (view == null) // otherwise create a new one
-				view = View.Inflate(_context, Resource.Layout.spinner_items, null);
+				view = View.Inflate(_context, Resource.Layout.SpinnerItem, null);
 
 			var textView = (TextView)view;
 			textView.Text = _items[position];

@@ -4,7 +4,6 @@ using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
-using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Widget;
 
@@ -33,7 +32,7 @@ namespace Zaldevex
 		{
 			View view = convertView; // re-use an existing view, if one is available
 			if (view == null) // otherwise create a new one
-				view = View.Inflate(_context, Resource.Layout.transpose_spinner_items, null);
+				view = View.Inflate(_context, Resource.Layout.TransposeSpinnerItem, null);
 
 			var transposeTextView = (TextView)view;
 			transposeTextView.Text = _transposeItems[position];
@@ -59,7 +58,7 @@ namespace Zaldevex
 		{
 			View view = convertView; // re-use an existing view, if one is available
 			if (view == null) // otherwise create a new one
-				view = View.Inflate(_context, Resource.Layout.transpose_spinner_items, null);
+				view = View.Inflate(_context, Resource.Layout.TransposeSpinnerItem, null);
 
 			var transposeTextView = (TextView)view;
 			transposeTextView.Text = _transposeItems[position];

@@ -51,7 +51,7 @@ namespace Zaldevex
             base.OnCreate(bundle);
 
             ActionBar.SetBackgroundDrawable(new ColorDrawable(ZaldevexApp.BackgroundColor));
-            SetContentView(Resource.Layout.about_view);
+            SetContentView(Resource.Layout.ActivityAbout);
             InitializeTTS();
 
             ActionBar.SetDisplayHomeAsUpEnabled(true);
@@ -75,7 +75,7 @@ namespace Zaldevex
         {
             Intent intent = new Intent();
             SetResult(Result.Canceled, intent);
-            OverridePendingTransition(Resource.Animation.SlideInLeft, Resource.Animation.SlideOutRight);
+            OverridePendingTransition(Resource.Animation.SlideInFromLeft, Resource.Animation.SlideOutToRight);
             Finish();
         }
 
@@ -221,40 +221,40 @@ namespace Zaldevex
             InitializeAppVersion();
             InitializeCatalogVersion();
 
-            _lblAbout = FindViewById<TextView>(Resource.Id.lblAbout);
+            _lblAbout = FindViewById<TextView>(Resource.Id._lblAbout);
             string about = "I wrote Zaldevex because I got tired of carrying a binder full of chords and lyrics to performances." +
                 "  I hope you enjoy using Zaldevex as much as I do." +
                 "  Zaldevex is free software.  You should not have paid for this app.";
             _lblAbout.Text = about;
 
-            _lblDisclaimer = FindViewById<TextView>(Resource.Id.lblDisclaimer);
+            _lblDisclaimer = FindViewById<TextView>(Resource.Id._lblDisclaimer);
             string disclaimer = "Because the songs in Zaldevex are my and others’ interpretations of the originals, " +
                 "the music and words may not be completely accurate.  However I think they’re close enough to pass for the real thing.  " +
                 "Please let me know if you encounter any gross errors.";
             _lblDisclaimer.Text = disclaimer;
 
-            _lblContribute = FindViewById<TextView>(Resource.Id.lblContribute);
+            _lblContribute = FindViewById<TextView>(Resource.Id._lblContribute);
             _lblContribute.Text = "You can help grow Zaldevex’s song catalog by contributing songs.  " +
                 "Visit the Zaldevex website for more information.";
 
-            _lblVisitWebSite = FindViewById<TextView>(Resource.Id.lblZaldevexWebSite);
+            _lblVisitWebSite = FindViewById<TextView>(Resource.Id._lblVisitWebSite);
             _lblVisitWebSite.Click += _lblVisitWebSite_Click;
         }
 
         private void InitializeAppVersion()
         {
-            _lblAppVersion = FindViewById<TextView>(Resource.Id.lblAppVersion);
+            _lblAppVersion = FindViewById<TextView>(Resource.Id._lblAppVersion);
             PackageInfo packageInfo = Application.Context.ApplicationContext.PackageManager.GetPackageInfo(
                 Application.Context.ApplicationContext.PackageName, 0);
             string thisAppVersion = packageInfo.VersionName;
             _lblAppVersion.Text = string.Format("Version {0}", thisAppVersion);
 
-            _lblCheckAppVersion = FindViewById<TextView>(Resource.Id.lblCheckAppVersion);
+            _lblCheckAppVersion = FindViewById<TextView>(Resource.Id._lblCheckAppVersion);
             _lblCheckAppVersion.Click += _lblCheckAppVersion_Click;
 
-            _layoutAppVersionUpToDate = FindViewById<LinearLayout>(Resource.Id.layoutAppVersionUpToDate);
-            _layoutNewAppVersionAvailable = FindViewById<LinearLayout>(Resource.Id.layoutNewAppVersionAvailable);
-            _lblDownloadNewVersion = FindViewById<TextView>(Resource.Id.lblDownloadNewVersion);
+            _layoutAppVersionUpToDate = FindViewById<LinearLayout>(Resource.Id._layoutAppVersionUpToDate);
+            _layoutNewAppVersionAvailable = FindViewById<LinearLayout>(Resource.Id._layoutNewAppVersionAvailable);
+            _lblDownloadNewVersion = FindViewById<TextView>(Resource.Id._lblDownloadNewVersion);
             _lblDownloadNewVersion.Click += _lblDownloadNewVersion_Click;
 
             SetAppUpdateStatus();
@@ -266,16 +266,16 @@ namespace Zaldevex
             CatalogVersion catalogVersion = _zaldevexService.GetCatalogVersion();
             string catalogText = catalogVersion.VersionNumber == 0 ? "None" :
                 string.Format("Version {0}", catalogVersion.PublishedDate.ToString("yyyy.MM.dd"));
-            _lblCatalogVersion = FindViewById<TextView>(Resource.Id.lblCatalogVersion);
+            _lblCatalogVersion = FindViewById<TextView>(Resource.Id._lblCatalogVersion);
             _lblCatalogVersion.Text = catalogText;
 
-            _lblCheckCatalogVersion = FindViewById<TextView>(Resource.Id.lblCheckCatalogVersion);
+            _lblCheckCatalogVersion = FindViewById<TextView>(Resource.Id._lblCheckCatalogVersion);
             _lblCheckCatalogVersion.Click += _lblCheckCatalogVersion_Click;
 
-            _layoutCatalogUpToDate = FindViewById<LinearLayout>(Resource.Id.layoutCatalogUpToDate);
-            _layoutNewCatalogAvailable = FindViewById<LinearLayout>(Resource.Id.layoutNewCatalogAvailable);
+            _layoutCatalogUpToDate = FindViewById<LinearLayout>(Resource.Id._layoutCatalogUpToDate);
+            _layoutNewCatalogAvailable = FindViewById<LinearLayout>(Resource.Id._layoutNewCatalogAvailable);
 
-            _lblDownloadNewCatalog = FindViewById<TextView>(Resource.Id.lblDownloadNewCatalog);
+            _lblDownloadNewCatalog = FindViewById<TextView>(Resource.Id._lblDownloadNewCatalog);
             _lblDownloadNewCatalog.Click += _lblDownloadNewCatalog_Click;
 
             SetCatalogUpdateStatus();

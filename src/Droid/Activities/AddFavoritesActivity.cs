@@ -34,7 +34,7 @@ namespace Zaldevex
             base.OnCreate(bundle);
 
             ActionBar.SetBackgroundDrawable(new ColorDrawable(ZaldevexApp.BackgroundColor));
-            SetContentView(Resource.Layout.add_favorites_view);
+            SetContentView(Resource.Layout.ActivityAddFavorites);
             InitializeTTS();
 
             ActionBar.SetDisplayHomeAsUpEnabled(true);
@@ -46,18 +46,18 @@ namespace Zaldevex
         {
             if (menu.Size() == 0)
             {
-                MenuInflater.Inflate(Resource.Menu.add_favorites_menu, menu);
+                MenuInflater.Inflate(Resource.Menu.AddFavoritesOptionsMenu, menu);
 
                 if (Build.VERSION.SdkInt >= BuildVersionCodes.P)
                 {
                     menu.SetGroupDividerEnabled(true);
                 }
 
-                _miShowSongDurations = menu.FindItem(Resource.Id.miShowSongDurations);
+                _miShowSongDurations = menu.FindItem(Resource.Id._miShowSongDurations);
                 IZaldevexService zaldevexService = new ZaldevexService(FilesDir.Path);
                 _miShowSongDurations.SetChecked(zaldevexService.GetSettings().ShowSongDurations);
 
-                IMenuItem miSearch = menu.FindItem(Resource.Id.miSearch);
+                IMenuItem miSearch = menu.FindItem(Resource.Id._miSearch);
                 _searchView = (SearchView)miSearch.ActionView;
                 _searchView.SetMaxWidth(int.MaxValue);
                 _searchView.SetQueryHint("Search songs");
@@ -77,7 +77,7 @@ namespace Zaldevex
                     OnBackPressed();
                     return true;
 
-                case Resource.Id.miShowSongDurations:
+                case Resource.Id._miShowSongDurations:
                     {
                         Settings settings = zaldevexService.GetSettings();
                         settings.ShowSongDurations = !settings.ShowSongDurations;
@@ -87,7 +87,7 @@ namespace Zaldevex
                     }
                     return true;
 
-                case Resource.Id.miSort:
+                case Resource.Id._miSort:
                     {
                         SongSortSpec songSortSpec = zaldevexService.GetSongSortSpec();
                         DlgSongListSort sortDlg = new DlgSongListSort(this, songSortSpec);
@@ -96,11 +96,11 @@ namespace Zaldevex
                     }
                     return true;
 
-                case Resource.Id.miSettings:
+                case Resource.Id._miSettings:
                     {
                         Intent intent = new Intent(this, typeof(SettingsActivity));
                         StartActivityForResult(intent, (int)RequestCode.Settings);
-                        OverridePendingTransition(Resource.Animation.SlideInRight, Resource.Animation.SlideOutLeft);
+                        OverridePendingTransition(Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft);
                     }
                     return true;
             }
@@ -184,19 +184,19 @@ namespace Zaldevex
 
         private void InitializeView()
         {
-            _chkSelectAll = FindViewById<CheckBox>(Resource.Id.chkSelectAll);
+            _chkSelectAll = FindViewById<CheckBox>(Resource.Id._chkSelectAll);
             _chkSelectAll.Click += _chkSelectAll_Click;
 
-            _lblTotalSelected = FindViewById<TextView>(Resource.Id.lblTotalSelected);
+            _lblTotalSelected = FindViewById<TextView>(Resource.Id._lblTotalSelected);
 
-            _fabOK = FindViewById<Refractored.Fab.FloatingActionButton>(Resource.Id.fabOK);
+            _fabOK = FindViewById<Refractored.Fab.FloatingActionButton>(Resource.Id._fabOK);
             _fabOK.Click += _fabOK_Click;
 
             SongSortSpec sortSpec = new SongSortSpec() { SortMode = SongSortMode.Title, Ascending = true };
             IZaldevexService zaldevexService = new ZaldevexService(FilesDir.Path);
             _adapter = new SongsAdapter(this, new List<Song>(), sortSpec, zaldevexService.GetSettings().ShowSongDurations);
 
-            _listViewSongs = FindViewById<RecyclerView>(Resource.Id.listViewSongs);
+            _listViewSongs = FindViewById<RecyclerView>(Resource.Id._listViewSongs);
             _listViewSongs.SetAdapter(_adapter);
             _listViewSongs.SetLayoutManager(new LinearLayoutManager(this));
 

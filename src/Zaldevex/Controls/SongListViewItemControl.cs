@@ -3,7 +3,6 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.Graphics.Drawables;
-using Android.Media;
 using Android.OS;
 using Android.Runtime;
 using Android.Util;
@@ -52,16 +51,16 @@ namespace Zaldevex
         {
             if (_lblSongTitle == null)
             {
-                Inflate(Context, Resource.Layout.songlistviewitemlayout, this);
-                _layoutRoot = FindViewById<ViewGroup>(Resource.Id.layoutRoot);
-                _chkSelect = FindViewById<CheckBox>(Resource.Id.chkSelect);
+                Inflate(Context, Resource.Layout.ListViewItemSongRelative, this);
+                _layoutRoot = FindViewById<ViewGroup>(Resource.Id._layoutRoot);
+                _chkSelect = FindViewById<CheckBox>(Resource.Id._chkSelect);
                 _chkSelect.Click += _chkSelect_Click;
-                _imgSong = FindViewById<ImageView>(Resource.Id.imgSong);
-                _lblDuration = FindViewById<TextView>(Resource.Id.lblDuration);
-                _lblSongTitle = FindViewById<TextView>(Resource.Id.lblSongTitle);
-                _lblArtist = FindViewById<TextView>(Resource.Id.lblArtist);
-                _layoutCapo = FindViewById<ViewGroup>(Resource.Id.layoutCapo);
-                _lblCapo = FindViewById<TextView>(Resource.Id.lblCapo);
+                _imgSong = FindViewById<ImageView>(Resource.Id._imgSong);
+                _lblDuration = FindViewById<TextView>(Resource.Id._lblDuration);
+                _lblSongTitle = FindViewById<TextView>(Resource.Id._lblSongTitle);
+                _lblArtist = FindViewById<TextView>(Resource.Id._lblArtist);
+                _layoutCapo = FindViewById<ViewGroup>(Resource.Id._layoutCapo);
+                _lblCapo = FindViewById<TextView>(Resource.Id._lblCapo);
 
                 Click += SongListViewItemControl_Click;
             }
@@ -70,10 +69,10 @@ namespace Zaldevex
             _song = song;
 
             bool selected = _song.AllowSelection && _song.Selected;
-            Drawable backgound = this.Resources.GetDrawable(selected ? Resource.Drawable.songbackgrounddragged : Resource.Drawable.songbackground);
+            Drawable backgound = this.Resources.GetDrawable(selected ? Resource.Drawable.SelectedListViewItemBackground : Resource.Drawable.StandardListViewItemBackground);
             _layoutRoot.SetBackgroundDrawable(backgound);
 
-            _imgSong.SetBackgroundResource(song.Song.Attributes.IsFavorite ? Resource.Drawable.favorites : Resource.Drawable.music);
+            _imgSong.SetBackgroundResource(song.Song.Attributes.IsFavorite ? Resource.Drawable.song_favorite_128 : Resource.Drawable.song_128);
 
             int duration = _song.Song.Info.Duration;
             _lblDuration.Visibility = showDuration ? ViewStates.Visible : ViewStates.Gone;
@@ -94,7 +93,7 @@ namespace Zaldevex
 
         public void NotifyDrag(bool dragging)
         {
-            Drawable backgound = this.Resources.GetDrawable(dragging ? Resource.Drawable.songbackgrounddragged : Resource.Drawable.songbackground);
+            Drawable backgound = this.Resources.GetDrawable(dragging ? Resource.Drawable.SelectedListViewItemBackground : Resource.Drawable.StandardListViewItemBackground);
             _layoutRoot.SetBackgroundDrawable(backgound);
         }
 

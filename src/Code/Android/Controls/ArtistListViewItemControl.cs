@@ -44,10 +44,10 @@ namespace Zaldevex
 		{
 			if (_lblArtist == null)
 			{
-				Inflate(this.Context, Resource.Layout.ArtistListViewRow, this);
+				Inflate(this.Context, Resource.Layout.ListViewItemArtist, this);
 
-				_lblArtist = FindViewById<TextView>(Resource.Id.lblArtist);
-				_lblSongCount = FindViewById<TextView>(Resource.Id.lblSongCount);
+				_lblArtist = FindViewById<TextView>(Resource.Id._lblArtist);
+				_lblSongCount = FindViewById<TextView>(Resource.Id._lblSongCount);
 
 				Click += ArtistListViewItemControl_Click;
 

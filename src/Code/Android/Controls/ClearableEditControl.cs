@@ -116,13 +116,13 @@ namespace Zaldevex
 		/// </summary>
 		private void Initialize()
 		{
-			Inflate(this.Context, Resource.Layout.ClearableEdit, this);
+			Inflate(this.Context, Resource.Layout.ClearableEditControl, this);
 
-			_editCtrl = FindViewById<EditText>(Resource.Id.editText);
+			_editCtrl = FindViewById<EditText>(Resource.Id._editCtrl);
 			_editCtrl.TextChanged += _editCtrl_TextChanged;
 			_editCtrl.SetOnEditorActionListener(this);
 
-			_btnClear = FindViewById<Button>(Resource.Id.btnClear);
+			_btnClear = FindViewById<Button>(Resource.Id._btnClear);
 			_btnClear.Click += _btnClear_Click;
 		}
 

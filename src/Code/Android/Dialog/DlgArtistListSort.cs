@@ -27,7 +27,7 @@ namespace Zaldevex
 		{
 			_dlg = new Dialog(context);
 			_dlg.RequestWindowFeature((int)WindowFeatures.NoTitle);
-			_dlg.SetContentView(Resource.Layout.ArtistListSortDialog);
+			_dlg.SetContentView(Resource.Layout.DlgArtistListSort);
 			_dlg.SetCancelable(true);
 			_dlg.SetCanceledOnTouchOutside(true);
 			_dlg.SetTitle("Sort By");
@@ -42,12 +42,12 @@ namespace Zaldevex
 			}
 
 			// Get control references
-			_radioSortByName = _dlg.FindViewById<RadioButton>(Resource.Id.radioSortByName);
-			_radioSortBySongCount = _dlg.FindViewById<RadioButton>(Resource.Id.radioSortBySongCount);
-			_btnSortAscending = _dlg.FindViewById<Button>(Resource.Id.btnSortAscending);
+			_radioSortByName = _dlg.FindViewById<RadioButton>(Resource.Id._radioSortByName);
+			_radioSortBySongCount = _dlg.FindViewById<RadioButton>(Resource.Id._radioSortBySongCount);
+			_btnSortAscending = _dlg.FindViewById<Button>(Resource.Id._btnSortAscending);
 			ButtonHelper.SetColors(_btnSortAscending, Color.White, ZaldevexApp.BackgroundColor);
 			_btnSortAscending.Click += OnAscendingDescendingButtonClicked;
-			_btnSortDescending = _dlg.FindViewById<Button>(Resource.Id.btnSortDescending);
+			_btnSortDescending = _dlg.FindViewById<Button>(Resource.Id._btnSortDescending);
 			ButtonHelper.SetColors(_btnSortDescending, Color.White, ZaldevexApp.BackgroundColor);
 			_btnSortDescending.Click += OnAscendingDescendingButtonClicked;
 

@@ -55,12 +55,12 @@ namespace Zaldevex
 			// Initialize the dialog
 			_dlg = new Dialog(context);
 			_dlg.RequestWindowFeature((int)WindowFeatures.NoTitle);
-			_dlg.SetContentView(Resource.Layout.SongListActionDialog);
+			_dlg.SetContentView(Resource.Layout.DlgSongListAction);
 			_dlg.SetCancelable(true);
 			_dlg.SetCanceledOnTouchOutside(true);
 
 			// Get the title and modify it based on the state
-			_lblTitle = _dlg.FindViewById<TextView>(Resource.Id.lblTitle);
+			_lblTitle = _dlg.FindViewById<TextView>(Resource.Id._lblTitle);
 			switch (action)
 			{
 				case Action.AddSongList:
@@ -80,7 +80,7 @@ namespace Zaldevex
 			_lblTitle.SetTextColor(Color.White);
 
 			// Get control references
-			_btnCreateRename = _dlg.FindViewById<Button>(Resource.Id.btnCreateRename);
+			_btnCreateRename = _dlg.FindViewById<Button>(Resource.Id._btnCreateRename);
 			_btnCreateRename.Enabled = _songListInfo != null;
 			switch (action)
 			{
@@ -99,7 +99,7 @@ namespace Zaldevex
 			ButtonHelper.SetColors(_btnCreateRename, Color.White, ZaldevexApp.BackgroundColor);
 			_btnCreateRename.Click += OnCreateRenameButtonClicked;
 
-			_editListName = _dlg.FindViewById<EditText>(Resource.Id.editListName);
+			_editListName = _dlg.FindViewById<EditText>(Resource.Id._editListName);
 			switch (action)
 			{
 				case Action.AddSongList:

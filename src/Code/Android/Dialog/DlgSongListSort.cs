@@ -27,7 +27,7 @@ namespace Zaldevex
 		{
 			_dlg = new Dialog(context);
 			_dlg.RequestWindowFeature((int)WindowFeatures.NoTitle);
-			_dlg.SetContentView(Resource.Layout.SongListSortDialog);
+			_dlg.SetContentView(Resource.Layout.DlgSongListSort);
 			_dlg.SetCancelable(true);
 			_dlg.SetCanceledOnTouchOutside(true);
 			_dlg.SetTitle("Sort By");
@@ -42,14 +42,14 @@ namespace Zaldevex
 			}
 
 			// Get control references
-			_radioSortByTitle = _dlg.FindViewById<RadioButton>(Resource.Id.radioSortByTitle);
-			_radioSortByArtist = _dlg.FindViewById<RadioButton>(Resource.Id.radioSortByArtist);
-			_radioSortByDuration = _dlg.FindViewById<RadioButton>(Resource.Id.radioSortByDuration);
-			_radioSortByCustomCapoPosition = _dlg.FindViewById<RadioButton>(Resource.Id.radioSortByCustomCapoPosition);
-			_btnSortAscending = _dlg.FindViewById<Button>(Resource.Id.btnSortAscending);
+			_radioSortByTitle = _dlg.FindViewById<RadioButton>(Resource.Id._radioSortByTitle);
+			_radioSortByArtist = _dlg.FindViewById<RadioButton>(Resource.Id._radioSortByArtist);
+			_radioSortByDuration = _dlg.FindViewById<RadioButton>(Resource.Id._radioSortByDuration);
+			_radioSortByCustomCapoPosition = _dlg.FindViewById<RadioButton>(Resource.Id._radioSortByCustomCapoPosition);
+			_btnSortAscending = _dlg.FindViewById<Button>(Resource.Id._btnSortAscending);
 			ButtonHelper.SetColors(_btnSortAscending, Color.White, ZaldevexApp.BackgroundColor);
 			_btnSortAscending.Click += OnAscendingDescendingButtonClicked;
-			_btnSortDescending = _dlg.FindViewById<Button>(Resource.Id.btnSortDescending);
+			_btnSortDescending = _dlg.FindViewById<Button>(Resource.Id._btnSortDescending);
 			ButtonHelper.SetColors(_btnSortDescending, Color.White, ZaldevexApp.BackgroundColor);
 			_btnSortDescending.Click += OnAscendingDescendingButtonClicked;
 

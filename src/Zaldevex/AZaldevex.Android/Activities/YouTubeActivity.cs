@@ -30,7 +30,7 @@ namespace Zaldevex 	{
 
 			ActionBar.SetBackgroundDrawable(new ColorDrawable (ZaldevexApp.BackgroundColor));
 
-			SetContentView(Resource.Layout.YouTubeLayout);
+			SetContentView(Resource.Layout.ActivityYouTube);
 			InitializeTTS();
 
 			ActionBar.SetDisplayHomeAsUpEnabled(true);
@@ -43,7 +43,7 @@ namespace Zaldevex 	{
 			if (menu.Size() == 0)	{
 
 				// Create our top toolbar menu
-				MenuInflater.Inflate(Resource.Menu.YouTubeMenu, menu);
+				MenuInflater.Inflate(Resource.Menu.YouTubeOptionsMenu, menu);
 			}
 
 			// Return 'true' to display the menu
@@ -83,8 +83,8 @@ namespace Zaldevex 	{
 			ActionBar.Subtitle = SongActivity.Song.Info.Artist;
 
 			// Wire up the control variables
-			_layoutRoot	= FindViewById<RelativeLayout>(Resource.Id.layout_root);
-			_webView = FindViewById<WebView>(Resource.Id.webView);
+			_layoutRoot	= FindViewById<RelativeLayout>(Resource.Id._layoutRoot);
+			_webView = FindViewById<WebView>(Resource.Id._webView);
 			_webView.SetWebViewClient(new ZaldevexWebViewClient ());
 			_webView.Settings.JavaScriptEnabled = true;
 			_webView.Settings.SetPluginState(WebSettings.PluginState.On);

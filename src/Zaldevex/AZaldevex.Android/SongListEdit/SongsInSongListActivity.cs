@@ -84,7 +84,7 @@ namespace Zaldevex   {
 
 			ActionBar.SetBackgroundDrawable(new ColorDrawable (ZaldevexApp.BackgroundColor));
 
-			SetContentView(Resource.Layout.SongsInSongListActivityLayout);
+			SetContentView(Resource.Layout.ActivitySongsInSongList);
 			InitializeTTS();
 
 			ActionBar.SetDisplayHomeAsUpEnabled(true);
@@ -97,18 +97,18 @@ namespace Zaldevex   {
 			if (menu.Size() == 0)	{
 
 				// Create our top toolbar menu
-				MenuInflater.Inflate(Resource.Menu.SongsInSongListMenu, menu);
+				MenuInflater.Inflate(Resource.Menu.SongsInSongListOptionsMenu, menu);
 
 				if (Build.VERSION.SdkInt >= BuildVersionCodes.P)	{
 					menu.SetGroupDividerEnabled(true);
 				}
 
-				_miShowSongDurations = menu.FindItem(Resource.Id.action_song_song_durations);
+				_miShowSongDurations = menu.FindItem(Resource.Id._miShowSongDurations);
 				IZaldevexService svc = new ZaldevexService(FilesDir.Path);
 				_miShowSongDurations.SetChecked(svc.GetSettings().ShowSongDurations);
 
 				// Special formatting for our search view
-				var searchItem = menu.FindItem(Resource.Id.action_songs_search);
+				var searchItem = menu.FindItem(Resource.Id._miSearch);
 				_searchView = (SearchView)searchItem.ActionView;
 
 				_searchView.SetMaxWidth(Int32.MaxValue);
@@ -141,21 +141,21 @@ namespace Zaldevex   {
 				OnBackPressed();
 				return true;
 
-			case Resource.Id.action_rename_song_list:
+			case Resource.Id._miRename:
 
 				var dlgRename = new DlgSongListAction(this, DlgSongListAction.Action.RenameSongList, SongList);
 				dlgRename.OnSongListRenamed += DlgRenameSongList_OnSongListRenamed;
 				dlgRename.ShowDialog();
 				return true;
 
-			case Resource.Id.action_duplicate_song_list:
+			case Resource.Id._miDuplicate:
 
 				var dlgDuplicate = new DlgSongListAction(this, DlgSongListAction.Action.DuplicateSongList, SongList);
 				dlgDuplicate.OnSongListDuplicated += DlgDuplicateSongList_OnSongListDuplicated;
 				dlgDuplicate.ShowDialog();
 				return true;
 
-			case Resource.Id.action_delete_song_list:
+			case Resource.Id._miDelete:
 
 				// Confirm the deletion
 				var deleteMsg = string.Format("Delete {0}?", SongList.Name);
@@ -163,7 +163,7 @@ namespace Zaldevex   {
 				MessageBox.Show(this, deleteMsg, "Confirm", true, MessageBox.Icon.Question, MessageBox.Buttons.YesNo);
 				return true;
 
-			case Resource.Id.action_remove_songs:
+			case Resource.Id._miRemoveSongs:
 
 				if (_deleteMode || _adapter.ItemCount > 0)	{
 					ToggleDeleteMode();
@@ -173,7 +173,7 @@ namespace Zaldevex   {
 				}
 				return true;
 
-			case Resource.Id.action_song_song_durations:
+			case Resource.Id._miShowSongDurations:
 
 				IZaldevexService svc = new ZaldevexService(FilesDir.Path);
 				var settings = svc.GetSettings();
@@ -184,11 +184,11 @@ namespace Zaldevex   {
 				_adapter.ShowSongDurations = settings.ShowSongDurations;
 				return true;
 
-			case Resource.Id.action_songs_settings:
+			case Resource.Id._miSettings:
 
 				var intent = new Intent(this, typeof(SettingsActivity));
 				StartActivityForResult(intent, (int)Result.SettingsCompleted);
-				OverridePendingTransition(Resource.Animation.animSlideInFromRightShort, Resource.Animation.animFadeOutShort);
+				OverridePendingTransition(Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft);
 				return true;
 			}
 			return base.OnOptionsItemSelected(item);
@@ -218,26 +218,26 @@ namespace Zaldevex   {
 		private void InitializeView()	{
 
 			// Wire up the views
-			_layoutTitleBar = FindViewById<LinearLayout>(Resource.Id.layout_song_list_title_bar);
-			_lblNoSongs		= FindViewById<TextView>(Resource.Id.label_no_songs);
+			_layoutTitleBar = FindViewById<LinearLayout>(Resource.Id._layoutTitleBar);
+			_lblNoSongs		= FindViewById<TextView>(Resource.Id._lblNoSongs);
 
-			_chkSelectAll = FindViewById<CheckBox>(Resource.Id.chk_select_all);
+			_chkSelectAll = FindViewById<CheckBox>(Resource.Id._chkSelectAll);
 			_chkSelectAll.Click += _chkSelectAll_Click;
 
-			_lblTotalSelected = FindViewById<TextView>(Resource.Id.lbl_total_selected);
+			_lblTotalSelected = FindViewById<TextView>(Resource.Id._lblTotalSelected);
 
 			Title = SongList.Name;
 
-			_fabRemoveSongs = FindViewById<Refractored.Fab.FloatingActionButton>(Resource.Id.fab_remove_songs_from_list);
+			_fabRemoveSongs = FindViewById<Refractored.Fab.FloatingActionButton>(Resource.Id._fabRemoveSongs);
 			_fabRemoveSongs.Click += _fabRemoveSongs_Click;
 
-			_fabAdd = FindViewById<Refractored.Fab.FloatingActionButton>(Resource.Id.fab_add_songs_to_list);
+			_fabAdd = FindViewById<Refractored.Fab.FloatingActionButton>(Resource.Id._fabAddSongList);
 			_fabAdd.Click += _fabAdd_Click;
 
 			// Initialize our songs adapter
 			IZaldevexService svc = new ZaldevexService(FilesDir.Path);
 			_adapter   = new SongsAdapter(this, new List<Song>(), null, svc.GetSettings().ShowSongDurations);
-			_listViewSongs = FindViewById<RecyclerView>(Resource.Id.list_view_songs);
+			_listViewSongs = FindViewById<RecyclerView>(Resource.Id._listViewSongs);
 			_listViewSongs.SetAdapter(_adapter);
 
 			// Give it a layout manager with vertical flow
@@ -386,7 +386,7 @@ namespace Zaldevex   {
 			AddSongsToSongListActivity.SongList = SongList;
 			var intent = new Intent (this, typeof(AddSongsToSongListActivity));
 			StartActivityForResult(intent, (int)Result.AddSyncOrDemoSongToSongListCompleted);
-			OverridePendingTransition(Resource.Animation.animSlideInFromRightShort, Resource.Animation.animFadeOutShort);
+			OverridePendingTransition(Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft);
 		}
 
 		void DlgRenameSongList_OnSongListRenamed (object sender, SongListInfo e)
@@ -513,7 +513,7 @@ namespace Zaldevex   {
 			SongActivity.Song = songViewModel.Song;
 			var intent = new Intent(this, typeof(SongActivity));
 			StartActivityForResult(intent, (int)Result.RetrieveSongInfoCompleted);
-			OverridePendingTransition(Resource.Animation.animSlideInFromRightShort, Resource.Animation.animFadeOutShort);
+			OverridePendingTransition(Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft);
 		}
 
 		#endregion
