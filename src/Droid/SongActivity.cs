@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using Debug = System.Diagnostics.Debug;
+using Zaldevex.Hosting;
 using Util=Zaldevex.Utility;
 
 namespace Zaldevex

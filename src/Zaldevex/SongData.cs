@@ -68,7 +68,7 @@ namespace Zaldevex
 
             if (songData == null)
             {
-                var songUrl = $"https://songs.example/zaldevex/data/{song.Info.Artist}/{songFilename}";
+                var songUrl = Utility.DataAddress.For($"https://songs.example/zaldevex/data/{song.Info.Artist}/{songFilename}");
                 using (var hc = new HttpClient())
                 {
                     hc.DefaultRequestHeaders.CacheControl = new System.Net.Http.Headers.CacheControlHeaderValue

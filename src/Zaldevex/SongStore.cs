@@ -36,7 +36,7 @@ namespace Zaldevex
                 if (songData == null)
                 {
                     // download needed song data...
-                    const string songUrl = "https://songs.example/zaldevex/data/_songs.dat";
+                    var songUrl = Utility.DataAddress.For("https://songs.example/zaldevex/data/_songs.dat");
                     using (var hc = new HttpClient())
                     {
                         hc.DefaultRequestHeaders.CacheControl = new System.Net.Http.Headers.CacheControlHeaderValue

@@ -91,7 +91,7 @@ namespace Zaldevex
                 txtStatusMessage.Visibility = ViewStates.Gone;
             }
         }
-        protected void ShowProgressBar( bool show ) {
+        protected void ShowProgressBar( bool show = true ) {
             var prgLoading = FindViewById<ProgressBar>( Resource.Id._progressBar );
             if( prgLoading != null )
                 prgLoading.Visibility = show ? ViewStates.Visible : ViewStates.Invisible;

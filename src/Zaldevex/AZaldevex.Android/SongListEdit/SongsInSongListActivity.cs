@@ -26,6 +26,12 @@ namespace Zaldevex   {
 
 		#region Helper Classes
 
+		private enum Result	{
+			RetrieveSongInfoCompleted = 1,
+			AddSyncOrDemoSongToSongListCompleted,
+			SettingsCompleted
+		}
+
 		private class ItemTouchHelperCallback : ItemTouchHelper.Callback	{
 
 			public ItemTouchHelperCallback(SongsInSongListActivity activity, SongsAdapter songsAdapter)	{
