@@ -268,7 +268,7 @@ namespace Zaldevex
 
                         lines.Add(line);
                     }
-                    while (text.Length > curMaxWidth);
+                    while (text.Length > maxWidth - indent);
 
                     if (text.Length > 0)
                     {
@@ -304,7 +304,7 @@ namespace Zaldevex
 
                         lines.Add(line);
                     }
-                    while (words.Length > curMaxWidth);
+                    while (words.Length > maxWidth - indent);
 
                     if (words.Length > 0)
                     {

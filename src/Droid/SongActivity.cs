@@ -281,6 +281,7 @@ namespace Zaldevex
 			}
 
 			_scroller.Stop ();
+			this.InvalidateOptionsMenu ();
 
 			_busyLevel++;
 

@@ -184,10 +184,13 @@ namespace Android.Views
 			return true;
 		}
 
-		/// <summary>The stand-in draws nothing: padding takes no room.</summary>
+		/// <summary>The stand-in draws nothing: padding takes no room (the left padding is kept).</summary>
 		public void SetPadding(int left, int top, int right, int bottom)
 		{
+			PaddingLeft = left;
 		}
+
+		public int PaddingLeft { get; private set; }
 
 		public void SetBackgroundColor(Color color)
 		{

@@ -138,6 +138,7 @@ namespace Zaldevex
 				// swap
 				_songs[songPosition] = target;
 				_songs[targetPosition] = song;
+				ApplyFilter(_filterText);
 				NotifyItemMoved(songPosition, targetPosition);
 			}
         }

@@ -270,12 +270,14 @@ namespace Zaldevex
             _lblCatalogVersion.Text = catalogText;
 
             _lblCheckCatalogVersion = FindViewById<TextView>(Resource.Id._lblCheckCatalogVersion);
+            _lblCheckCatalogVersion.Click -= _lblCheckCatalogVersion_Click;
             _lblCheckCatalogVersion.Click += _lblCheckCatalogVersion_Click;
 
             _layoutCatalogUpToDate = FindViewById<LinearLayout>(Resource.Id._layoutCatalogUpToDate);
             _layoutNewCatalogAvailable = FindViewById<LinearLayout>(Resource.Id._layoutNewCatalogAvailable);
 
             _lblDownloadNewCatalog = FindViewById<TextView>(Resource.Id._lblDownloadNewCatalog);
+            _lblDownloadNewCatalog.Click -= _lblDownloadNewCatalog_Click;
             _lblDownloadNewCatalog.Click += _lblDownloadNewCatalog_Click;
 
             SetCatalogUpdateStatus();

@@ -196,7 +196,7 @@ namespace Zaldevex
                 return;
             }
 
-            _adapter.ReplaceContents(e.Result);
+            _adapter.ReplaceContents(_searchView == null ? e.Result : ((ZaldevexService)sender).GetSongListsContainingSongs(_searchView.Query));
             _lblNoSongLists.Visibility = e.Result.Any() ? ViewStates.Gone : ViewStates.Visible;
             _listViewSongLists.Visibility = e.Result.Any() ? ViewStates.Visible : ViewStates.Gone;
         }

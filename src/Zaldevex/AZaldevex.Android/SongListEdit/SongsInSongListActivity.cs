@@ -362,7 +362,9 @@ namespace Zaldevex   {
 
 			// Confirm the deletion
 			var msg = string.Format("Remove {0}?", _namesOfSongsBeingRemoved);
-			MessageBox.OnMessageBoxClosed += (object o, MessageBox.Result msgBoxResult) => {
+			EventHandler<MessageBox.Result> onClosed = null;
+			MessageBox.OnMessageBoxClosed += onClosed = (object o, MessageBox.Result msgBoxResult) => {
+				MessageBox.OnMessageBoxClosed -= onClosed;
 
 				if (msgBoxResult == MessageBox.Result.Yes)	{
 
