@@ -19,20 +19,16 @@ internal interface IZaldevexService
     event EventHandler<ZaldevexServiceResponse<List<Song>>>? GetUnfavoritedSongsCompleted;
     event EventHandler<ZaldevexServiceResponse<List<VideoInformation>>>? SearchYouTubeCompleted;
 
-    bool AddSongsToSongList(Guid songListId, IEnumerable<SongInfo> songs);
     void AddToFavorites(IEnumerable<Song> songs);
     void CreatePartControlsAsync(Context context, float fontSize, int continuationLineIndentPixels, IEnumerable<Part> parts);
     void DeleteSongLists(IEnumerable<Guid> songListIds);
-    void GetAllSongsAsync(bool reload);
     ArtistSortSpec GetArtistSortSpec();
-    void GetArtistsAsync(bool reload);
     CatalogVersion GetCatalogVersion();
     Settings GetSettings();
     void GetSongDataAsync(Song song, int charactersPerLine, bool reload);
     SongSortSpec GetSongSortSpec();
     void GetSongsInSongListAsync(Guid songListId);
     IEnumerable<SongInfo> RemoveSongsFromSongList(Guid songListId, IEnumerable<Guid> songIds);
-    void SetArtistSortSpec(ArtistSortSpec sortSpec);
     void SetFavorite(Song song, bool isFavorite);
     void SetSettings(Settings settings);
     void SetSongCustomCapoPosition(Song song, int customCapoPosition);
@@ -43,3 +39,4 @@ internal interface IZaldevexService
     bool SongListContainsSongs(Guid songListId);
     bool SwapSongPositions(Guid songListId, Guid id1, Guid id2);
 }
+
