@@ -219,10 +219,6 @@ namespace Android.Widget
 		protected AbsListView(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
 		}
-
-		protected AbsListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-		{
-		}
 	}
 
 	/// <summary>Creates a row for every item through the adapter's GetView, and again whenever the adapter's data changes.</summary>
@@ -236,10 +232,6 @@ namespace Android.Widget
 		}
 
 		public ListView(Context context, IAttributeSet attrs) : base(context, attrs)
-		{
-		}
-
-		public ListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
 		{
 		}
 
@@ -281,10 +273,6 @@ namespace Android.Widget
 		}
 
 		protected AbsSpinner(Context context, IAttributeSet attrs) : base(context, attrs)
-		{
-		}
-
-		protected AbsSpinner(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
 		{
 		}
 
@@ -349,10 +337,6 @@ namespace Android.Widget
 		}
 
 		public Spinner(Context context, IAttributeSet attrs) : base(context, attrs)
-		{
-		}
-
-		public Spinner(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
 		{
 		}
 

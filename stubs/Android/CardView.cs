@@ -13,9 +13,5 @@ namespace AndroidX.CardView.Widget
 		public CardView(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
 		}
-
-		public CardView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-		{
-		}
 	}
 }

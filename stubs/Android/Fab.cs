@@ -13,9 +13,5 @@ namespace Refractored.Fab
 		public FloatingActionButton(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
 		}
-
-		public FloatingActionButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-		{
-		}
 	}
 }

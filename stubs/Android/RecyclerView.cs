@@ -23,10 +23,6 @@ namespace Android.Support.V7.Widget
 		{
 		}
 
-		public RecyclerView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-		{
-		}
-
 		internal IReadOnlyList<ViewHolder> Holders
 		{
 			get { return _holders; }

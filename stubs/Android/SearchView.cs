@@ -16,10 +16,6 @@ namespace Android.Widget
 		{
 		}
 
-		public SearchView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-		{
-		}
-
 		public interface IOnQueryTextListener
 		{
 			bool OnQueryTextChange(string newText);

@@ -47,10 +47,6 @@ namespace Android.Webkit
 		{
 		}
 
-		public WebView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-		{
-		}
-
 		public WebSettings Settings { get; } = new WebSettings();
 
 		public string Url { get; private set; }

@@ -57,10 +57,6 @@ namespace Android.Widget
 			(attrs as LayoutAttributes)?.ApplyToText(this);
 		}
 
-		public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs)
-		{
-		}
-
 		public interface IOnEditorActionListener
 		{
 			bool OnEditorAction(TextView v, [GeneratedEnum] ImeAction actionId, KeyEvent e);
@@ -123,10 +119,6 @@ namespace Android.Widget
 		public EditText(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
 		}
-
-		public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-		{
-		}
 	}
 
 	public class Button : TextView
@@ -136,10 +128,6 @@ namespace Android.Widget
 		}
 
 		public Button(Context context, IAttributeSet attrs) : base(context, attrs)
-		{
-		}
-
-		public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
 		{
 		}
 
@@ -160,10 +148,6 @@ namespace Android.Widget
 		protected CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
 			(attrs as LayoutAttributes)?.ApplyToCompound(this);
-		}
-
-		protected CompoundButton(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs)
-		{
 		}
 
 		public bool Checked
@@ -204,10 +188,6 @@ namespace Android.Widget
 		public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
 		}
-
-		public CheckBox(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-		{
-		}
 	}
 
 	public class RadioButton : CompoundButton
@@ -217,10 +197,6 @@ namespace Android.Widget
 		}
 
 		public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs)
-		{
-		}
-
-		public RadioButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
 		{
 		}
 
@@ -271,10 +247,6 @@ namespace Android.Widget
 		{
 		}
 
-		public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-		{
-		}
-
 		internal override bool ClickableByDefault
 		{
 			get { return true; }
@@ -288,10 +260,6 @@ namespace Android.Widget
 		}
 
 		public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs)
-		{
-		}
-
-		public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
 		{
 		}
 	}
@@ -352,10 +320,6 @@ namespace Android.Widget
 		public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
 		}
-
-		public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-		{
-		}
 	}
 
 	/// <summary>Keeps ScrollY; the content height is the plain measure of its child, the viewport the screen less 600 px.</summary>
@@ -366,10 +330,6 @@ namespace Android.Widget
 		}
 
 		public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
-		{
-		}
-
-		public ScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
 		{
 		}
 
