@@ -49,6 +49,17 @@ namespace Android.Support.V7.Widget
 		{
 		}
 
+		private void MoveHolder(int from, int to)
+		{
+			if (from < 0 || from >= _holders.Count || to < 0 || to >= _holders.Count)
+				return;
+			var holder = _holders[from];
+			_holders.RemoveAt(from);
+			_holders.Insert(to, holder);
+			RemoveView(holder.ItemView);
+			AddView(holder.ItemView, to);
+		}
+
 		/// <summary>Creates the missing rows and binds every row to its item.</summary>
 		internal void BindAll()
 		{
@@ -104,8 +115,11 @@ namespace Android.Support.V7.Widget
 				Rebind();
 			}
 
+			/// <summary>The row's holder follows its item, as on a device.</summary>
 			public void NotifyItemMoved(int fromPosition, int toPosition)
 			{
+				foreach (var recyclerView in Attached)
+					recyclerView.MoveHolder(fromPosition, toPosition);
 				Rebind();
 			}
 

@@ -28,7 +28,7 @@ namespace SongServerStandIn
             {
                 server = SongServer.Start(data, port);
             }
-            catch (Exception ex) when (ex is DirectoryNotFoundException || ex is System.Net.Sockets.SocketException)
+            catch (Exception ex) when (ex is IOException)
             {
                 Console.Error.WriteLine(ex.Message);
                 return 1;
@@ -40,11 +40,8 @@ namespace SongServerStandIn
                 Console.WriteLine($"Listening on http://127.0.0.1:{server.Port}/");
                 Console.Out.Flush();
 
-                Console.CancelKeyPress += (s, e) =>
-                {
-                    e.Cancel = true;
-                    done.Set();
-                };
+                // Ctrl+C and SIGTERM stop the server's host
+                server.Stopping.Register(done.Set);
 
                 // stdin closed ends the server; stdin that is /dev/null (a background job) does not
                 if (!StdinIsNull())

@@ -206,6 +206,33 @@ public class SongListTests
     }
 
     [Fact]
+    public void DeleteMode_NoKeepsTheSelectedLists_YesDeletesOnlyThem()
+    {
+        string a = Unique("Del A"), b = Unique("Del B"), kept = Unique("Del Kept");
+        App.Start();
+        App.Tap("_btnSongLists");
+        CreateList(a);
+        CreateList(b);
+        CreateList(kept);
+
+        App.Menu("_miDelete");
+        Assert.Equal("Delete Lists", Title);
+        App.TapText(a);
+        App.TapText(b);
+        App.Tap("_fabDeleteSongList");
+        App.TapText("No");
+        Assert.Contains(b, Rows("_listViewSongLists", "_lblListName"));
+
+        App.Tap("_fabDeleteSongList");
+        App.TapText("Yes");
+        var names = Rows("_listViewSongLists", "_lblListName");
+        Assert.DoesNotContain(a, names);
+        Assert.DoesNotContain(b, names);
+        Assert.Contains(kept, names);
+        Assert.Equal("Song Lists", Title);
+    }
+
+    [Fact]
     public void DeleteList_NoKeepsIt_YesDeletesItAndReturnsToTheLists_AlsoAfterSongsWereRemoved()
     {
         string name = OpenNewList("Glass Kite", "Harbor Lights");
@@ -228,18 +255,20 @@ public class SongListTests
     }
 
     [Fact]
-    public void DragRowOntoAnother_ShowsTheSwap_AndKeepsItAfterReopening()
+    public void DragRowDownThenUp_MovesIt_AndKeepsTheOrderAfterReopening()
     {
-        string name = OpenNewList("Glass Kite", "Harbor Lights", "Paper Boats");
-        var before = Rows("_listViewSongs");
+        string name = OpenNewList("Glass Kite", "Harbor Lights", "Paper Boats", "Telegraph Hill");
+        var r = Rows("_listViewSongs");
 
-        Assert.True(Host.Drag(App.View<RecyclerView>("_listViewSongs"), 0, 2));
+        Assert.True(Host.Drag(App.View<RecyclerView>("_listViewSongs"), 0, 3));
+        Assert.Equal(new[] { r[1], r[2], r[3], r[0] }, Rows("_listViewSongs"));
+        Assert.True(Host.Drag(App.View<RecyclerView>("_listViewSongs"), 3, 1));
 
-        var swapped = new[] { before[2], before[1], before[0] };
-        Assert.Equal(swapped, Rows("_listViewSongs"));
+        var moved = new[] { r[1], r[0], r[2], r[3] };
+        Assert.Equal(moved, Rows("_listViewSongs"));
         Host.Back();
         App.TapText(name);
-        Assert.Equal(swapped, Rows("_listViewSongs"));
+        Assert.Equal(moved, Rows("_listViewSongs"));
     }
 
     [Fact]
@@ -297,6 +326,7 @@ public class SongListTests
     {
         App.Start();
         App.Tap("_btnFavoriteSongs");
+        Assert.Equal("No favorites yet. Tap + to add some.", App.View<TextView>("_lblNoSongs").Text);
         App.Tap("_fabAddFavorite");
         Assert.IsType<AddFavoritesActivity>(Host.CurrentActivity);
         var offered = Rows("_listViewSongs");
@@ -306,7 +336,7 @@ public class SongListTests
 
         Assert.IsType<FavoritesActivity>(Host.CurrentActivity);
         Assert.Contains(song, Rows("_listViewFavorites"));
-        Assert.Equal(ViewStates.Gone, Host.CurrentActivity.FindViewById(Host.Id("_lblNoSongs")).Visibility);
+        Assert.Null(Host.FindView("_lblNoSongs"));
         App.Tap("_fabAddFavorite");
         Assert.Equal(offered.Skip(1), Rows("_listViewSongs"));
         Host.Back();

@@ -322,9 +322,9 @@ namespace StandIn
 		}
 
 		/// <summary>
-		/// Drags row from onto row to, through the ItemTouchHelper callback attached to the list: when its movement
-		/// flags allow dragging, OnSelectedChanged(row, drag), OnMove, ClearView, OnSelectedChanged(null, idle).
-		/// False when the callback allows no drag.
+		/// Drags row from to row to through the ItemTouchHelper callback attached to the list, as ItemTouchHelper does on a
+		/// device: when its movement flags allow dragging, OnSelectedChanged(row, drag), OnMove(row, neighbour) once per
+		/// neighbour passed, ClearView, OnSelectedChanged(null, idle). False when the callback allows no drag.
 		/// </summary>
 		public static bool Drag(RecyclerView rv, int from, int to)
 		{
@@ -336,13 +336,19 @@ namespace StandIn
 			{
 				var callback = helper.TheCallback;
 				var moving = rv.Holders[from];
-				var target = rv.Holders[to];
 				int dragFlags = (callback.GetMovementFlags(rv, moving) >> (ItemTouchHelper.ActionStateDrag * 8)) & 0xff;
 				if (dragFlags == 0)
 					return;
 				dragged = true;
 				callback.OnSelectedChanged(moving, ItemTouchHelper.ActionStateDrag);
-				callback.OnMove(rv, moving, target);
+				int step = to > from ? 1 : -1;
+				for (int passed = from; passed != to; passed += step)
+				{
+					int at = rv.Holders.ToList().IndexOf(moving);
+					if (at < 0 || at + step < 0 || at + step >= rv.Holders.Count)
+						break;
+					callback.OnMove(rv, moving, rv.Holders[at + step]);
+				}
 				callback.ClearView(rv, moving);
 				callback.OnSelectedChanged(null, ItemTouchHelper.ActionStateIdle);
 			});

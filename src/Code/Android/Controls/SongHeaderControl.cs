@@ -71,11 +71,11 @@ namespace Zaldevex
 			// the current values are set first: the selections below then raise nothing
 			// (selections made before the first Update, e.g. at the spinners' first layout, are ignored)
 			_hasSong = true;
-			_customCapoPosition = Math.Max(0, Math.Min(MAX_CAPO_POSITION, attrs.CustomCapoPosition));
+			_customCapoPosition = attrs.CustomCapoPosition;
 			_capoAdapter.SelectedCapoPosition = _customCapoPosition;
 			_spinnerCapo.SetSelection(_customCapoPosition);
 
-			_transposition = Math.Max(MIN_TRANSPOSITION, Math.Min(MAX_TRANSPOSITION, attrs.Transposition));
+			_transposition = attrs.Transposition;
 			_transposeAdapter.SelectedTranspose = _transposition;
 			_spinnerTranspose.SetSelection(_transposition - MIN_TRANSPOSITION);
 

@@ -30,6 +30,16 @@ namespace Zaldevex
 			_dlg.SetContentView(Resource.Layout.SongListListSortDialog);
 			_dlg.SetCancelable(true);
 			_dlg.SetCanceledOnTouchOutside(true);
+			_dlg.SetTitle("Sort By");
+
+			// Change the title bar color to match the app (there doesn't appear to be a direct way to do this)
+			TextView titleCtrl = (TextView)_dlg.FindViewById(Android.Resource.Id.Title);
+			if (titleCtrl != null)
+			{
+				titleCtrl.SetBackgroundColor(ZaldevexApp.BackgroundColor);
+				titleCtrl.SetTextColor(Color.White);
+				titleCtrl.Gravity = GravityFlags.Center;
+			}
 
 			// Get control references
 			_radioSortByName = _dlg.FindViewById<RadioButton>(Resource.Id._radioSortByName);
