@@ -36,7 +36,7 @@ namespace Zaldevex
             using (HttpClient httpClient = new HttpClient())
             {
                 httpClient.DefaultRequestHeaders.CacheControl = new CacheControlHeaderValue { NoCache = true, NoStore = true };
-                string latestVersion = await httpClient.GetStringAsync(DataAddress.For("https://www.songbook-data.example/zaldevex/data/_app.dat"));
+                string latestVersion = await httpClient.GetStringAsync(DataAddress.For("https://www.songbook-data.example/zaldevex/data/_app.dat")).ConfigureAwait(false);
                 string[] latestVersionParts = latestVersion.Split(new string[] { "|" }, StringSplitOptions.None);
                 int versionNumber = int.Parse(latestVersionParts[0]);
                 DateTime releaseDate = DateTime.ParseExact(latestVersionParts[1].Trim(), "yyyy.MM.dd", System.Globalization.CultureInfo.InvariantCulture);
@@ -134,7 +134,7 @@ namespace Zaldevex
             using (HttpClient httpClient = new HttpClient())
             {
                 httpClient.DefaultRequestHeaders.CacheControl = new CacheControlHeaderValue { NoCache = true, NoStore = true };
-                string latestCatalogVersion = await httpClient.GetStringAsync(DataAddress.For("https://www.songbook-data.example/zaldevex/data/_catalog.dat"));
+                string latestCatalogVersion = await httpClient.GetStringAsync(DataAddress.For("https://www.songbook-data.example/zaldevex/data/_catalog.dat")).ConfigureAwait(false);
                 string[] latestCatalogVersionParts = latestCatalogVersion.Split(new string[] { "|" }, StringSplitOptions.None);
                 int versionNumber = int.Parse(latestCatalogVersionParts[0]);
                 DateTime publishedDate = DateTime.ParseExact(latestCatalogVersionParts[1].Trim(), "yyyy.MM.dd", System.Globalization.CultureInfo.InvariantCulture);

@@ -471,7 +471,7 @@ namespace Zaldevex
 			_scroller.SlowDown ();
 
 			IZaldevexService svc = new ZaldevexService(this.FilesDir.Path);
-			svc.SetSongSpeed (_songData.Song, _scroller is SongScrollerStepped, _scroller.Speed);
+			svc.SetSongSpeed (SongActivity.Song, _scroller is SongScrollerStepped, _scroller.Speed);
 
             this.DisplayScrollSpeed();
 
@@ -490,7 +490,7 @@ namespace Zaldevex
 			_scroller.SpeedUp();
 
 			IZaldevexService svc = new ZaldevexService(this.FilesDir.Path);
-			svc.SetSongSpeed (_songData.Song, _scroller is SongScrollerStepped, _scroller.Speed);
+			svc.SetSongSpeed (SongActivity.Song, _scroller is SongScrollerStepped, _scroller.Speed);
 			
             this.DisplayScrollSpeed();
 

@@ -26,7 +26,7 @@ namespace Zaldevex
             {
                 var title = elements[0].Trim();
                 var artist = elements[1].Trim();
-                var duration = elements.Length > 2 ? int.Parse(elements[2].Trim()) : 0;
+                var duration = elements.Length > 2 && int.TryParse(elements[2].Trim(), out int parsed) ? parsed : 0;
 
                 return new Song(title, artist, duration, Guid.Empty);
             }

@@ -55,7 +55,7 @@ namespace Zaldevex
                 songFilename += $" - {song.Info.Duration}";
             songFilename += ".sng";
 
-            var songFile = Path.Combine(dataFolder, songFilename);
+            var songFile = Path.Combine(dataFolder, string.Join("_", songFilename.Split(Path.GetInvalidFileNameChars())));
             if (forceReload && File.Exists(songFile))
             {
                 File.Delete(songFile);
@@ -77,7 +77,7 @@ namespace Zaldevex
                         NoStore = true,
                     };
 
-                    songData = await hc.GetStringAsync(songUrl);
+                    songData = await hc.GetStringAsync(songUrl).ConfigureAwait(false);
                     File.WriteAllText(songFile, songData);
                 }
             }

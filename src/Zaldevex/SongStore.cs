@@ -45,11 +45,11 @@ namespace Zaldevex
                             NoStore = true,
                         };
 
-                        songData = await hc.GetStringAsync(songUrl);
+                        songData = await hc.GetStringAsync(songUrl).ConfigureAwait(false);
                         File.WriteAllText(songsFile, songData);
                     }
 
-                    CatalogVersion latestSongCatalogVersion = await CatalogVersion.GetLatest();
+                    CatalogVersion latestSongCatalogVersion = await CatalogVersion.GetLatest().ConfigureAwait(false);
                     database.SetCatalogVersion(latestSongCatalogVersion);
 
                     Thread.Sleep(500); // take a nap, let the file system catch up...

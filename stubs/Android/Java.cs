@@ -86,16 +86,19 @@ namespace Java.Util
 {
 	public sealed class Locale : Java.Lang.Object
 	{
-		public Locale(string language)
+		public Locale(string language, string country)
 		{
-			Language = language ?? string.Empty;
+			Language = (language ?? string.Empty).ToLowerInvariant();
+			Country = (country ?? string.Empty).ToUpperInvariant();
 		}
 
 		public string Language { get; }
 
+		public string Country { get; }
+
 		public override string ToString()
 		{
-			return Language;
+			return Country.Length == 0 ? Language : Language + "_" + Country;
 		}
 	}
 }

@@ -1,4 +1,5 @@
 // Part of the stand-in for the Android platform: Android.Speech.Tts (text to speech; what is spoken goes to Host.Spoken).
+using System.Linq;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
@@ -42,14 +43,23 @@ namespace Android.Speech.Tts
 				Host.Queue.Post(() => listener.OnInit(OperationResult.Success));
 		}
 
+		/// <summary>The locale set by SetLanguage; null while the engine speaks its default language.</summary>
+		public Locale Language { get; private set; }
+
+		/// <summary>As an engine does: a two-letter ISO 639 language is known, with a country CountryAvailable; else NotSupported.</summary>
 		public LanguageAvailableResult IsLanguageAvailable(Locale loc)
 		{
-			return LanguageAvailableResult.Available;
+			if (loc.Language.Length != 2 || !loc.Language.All(char.IsAsciiLetterLower))
+				return LanguageAvailableResult.NotSupported;
+			return loc.Country.Length == 0 ? LanguageAvailableResult.Available : LanguageAvailableResult.CountryAvailable;
 		}
 
 		public LanguageAvailableResult SetLanguage(Locale loc)
 		{
-			return LanguageAvailableResult.Available;
+			var result = IsLanguageAvailable(loc);
+			if (result >= LanguageAvailableResult.Available)
+				Language = loc;
+			return result;
 		}
 
 		public OperationResult Speak(string text, QueueMode queueMode, Bundle @params, string utteranceId)

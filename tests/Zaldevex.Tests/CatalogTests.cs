@@ -76,20 +76,28 @@ public class CatalogTests
     }
 
     [Fact]
-    public void UpdateSongs_DownloadsTheCatalogAgain_OfflineItSaysNoInternetAndTheListStays()
+    public void UpdateSongs_DownloadsTheCatalogAgain_ItsNewSongOpensEvenWithASlashInTheArtist_OfflineItSaysNoInternetAndTheListStays()
     {
         var songs = Served("_songs.dat");
         var original = File.ReadAllText(songs);
-        var artist = "Test Artist " + Guid.NewGuid().ToString("N")[..8];
+        var artist = "Test/Artist " + Guid.NewGuid().ToString("N")[..8];
         try
         {
             App.Start();
             App.Tap("_btnArtists");
             File.WriteAllText(songs, original + "Only Song|" + artist + "|100\r\n");
+            var song = Served($"{artist}/{artist} - Only Song - 100.sng");
+            Directory.CreateDirectory(Path.GetDirectoryName(song));
+            File.WriteAllText(song, "p: [Verse]\r\nc: G\r\nw: Slash\r\n");
 
             App.Menu("_miDownloadLatest");
             var rows = ArtistRows();
             Assert.Contains(artist + "|1", rows);
+            App.TapText(artist);
+            App.TapText("Only Song");
+            Assert.Equal(new[] { "[VERSE]" }, Texts(App.View("_layoutParts"), "_lblPartName"));
+            Host.Back();
+            Host.Back();
 
             Host.Online = false;
             App.Menu("_miDownloadLatest");
@@ -99,6 +107,7 @@ public class CatalogTests
         finally
         {
             File.WriteAllText(songs, original);
+            Directory.Delete(Served("Test"), true);
             App.Start();
             App.Tap("_btnArtists");
             App.Menu("_miDownloadLatest");
@@ -146,6 +155,12 @@ public class CatalogTests
 
             Assert.IsType<SongActivity>(Host.CurrentActivity);
             Assert.Contains("404 (Not Found)", Status());
+
+            // the playback toolbar shows: its speed buttons still work and are kept
+            string speed = App.View<TextView>("_lblScrollSpeed").Text;
+            App.Tap("_imgSlow");
+            Assert.NotEqual(speed, App.View<TextView>("_lblScrollSpeed").Text);
+            App.Tap("_imgFast");
         }
         finally
         {

@@ -103,6 +103,7 @@ public class LaunchTests
 
             Assert.Equal(new[] { "Hang on - I'm busy!" }, Host.Toasts);
             Assert.Equal(new[] { "Hang on - I'm busy!" }, Host.Spoken);
+            Assert.Equal("en_US", ((ZaldevexActivity)Host.CurrentActivity)._tts.Language?.ToString());
             Assert.Null(Host.FindView("_lblCheckAppVersion"));
         }
         finally

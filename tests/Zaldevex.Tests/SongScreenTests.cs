@@ -279,7 +279,7 @@ public class SongScreenTests
         OpenSong();
         App.Menu("_miSettings");
         int original = App.View<Spinner>("_spinnerPhoneStepSize").SelectedItemPosition;
-        Host.Select(App.View<Spinner>("_spinnerPhoneStepSize"), 0); // 10 %
+        Host.Select(App.View<Spinner>("_spinnerPhoneStepSize"), 8); // 50 %: over 1170 pixels, one a tick, take over a second
         Host.Back();
         try
         {
@@ -296,8 +296,10 @@ public class SongScreenTests
             Assert.Equal(0, scroll.ScrollY);
 
             App.Tap("_lblSecsToWait");
-            int step = Host.CurrentActivity.Resources.DisplayMetrics.HeightPixels * 10 / 100 + 1;
-            RunUntil(() => scroll.ScrollY >= step, 5);
+            int step = Host.CurrentActivity.Resources.DisplayMetrics.HeightPixels * 50 / 100 + 1;
+            RunUntil(() => scroll.ScrollY >= step && Text("_lblSecsToWait") != "", 20);
+            int wait = 240 - 240 * int.Parse(Text("_lblScrollSpeed")) / 100; // the time the step took is not counted as waited
+            Assert.Equal($"Waiting\n{wait / 60}:{wait % 60:00}", Text("_lblSecsToWait"));
             Host.RunFor(TimeSpan.FromSeconds(0.5));
             Assert.Equal(step, scroll.ScrollY);
             Assert.StartsWith("Waiting\n", Text("_lblSecsToWait"));

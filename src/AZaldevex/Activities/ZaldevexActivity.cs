@@ -40,19 +40,19 @@ namespace Zaldevex
         }
         protected void Say( string text, string language = "English" ) {
             if( _tts != null ) {
-                Locale locale = new Locale( "en-US" );
+                Locale locale = new Locale( "en", "US" );
                 switch( language ) {
                     case "French":
-                        locale = new Locale( "fr-FR" );
+                        locale = new Locale( "fr", "FR" );
                         break;
                     case "German":
-                        locale = new Locale( "de-DE" );
+                        locale = new Locale( "de", "DE" );
                         break;
                     case "Italian":
-                        locale = new Locale( "it-IT" );
+                        locale = new Locale( "it", "IT" );
                         break;
                 }
-                if( _tts.IsLanguageAvailable( locale ) == LanguageAvailableResult.Available )
+                if( _tts.IsLanguageAvailable( locale ) >= LanguageAvailableResult.Available )
                     _tts.SetLanguage( locale );
                 _tts.Speak( text, QueueMode.Flush, null, null );
             }

@@ -120,7 +120,7 @@ namespace Zaldevex
 		public void RemoveSong(Song song)
         {
 			// may not contain song
-			var songToRemove = _songs.SingleOrDefault(p => p.Song.Info.Artist == song.Info.Artist && p.Song.Info.Title == song.Info.Title);
+			var songToRemove = _songs.FirstOrDefault(p => p.Song.Info.Artist == song.Info.Artist && p.Song.Info.Title == song.Info.Title);
 			if (songToRemove != null)
 			{
 				_songs.Remove(songToRemove);

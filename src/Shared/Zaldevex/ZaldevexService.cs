@@ -175,7 +175,7 @@ internal class ZaldevexService : IZaldevexService
     /// </summary>
     private void EnsureInitialized()
     {
-        if (_dataFolder is null)
+        if (_database is null)
         {
             throw new Exception("The Zaldevex service has not been initialized.");
         }
@@ -860,7 +860,7 @@ internal class ZaldevexService : IZaldevexService
             catch (Exception ex)
             {
                 svcResponse.Success = false;
-                svcResponse.Error = NetworkHelper.IsConnectedToInternet() ? ex.Message : NoInternet;
+                svcResponse.Error = ex.Message;
                 svcResponse.ErrorType = ex.GetType().ToString();
             }
             e.Result = svcResponse;
@@ -909,7 +909,7 @@ internal class ZaldevexService : IZaldevexService
             catch (Exception ex)
             {
                 svcResponse.Success = false;
-                svcResponse.Error = NetworkHelper.IsConnectedToInternet() ? ex.Message : NoInternet;
+                svcResponse.Error = ex.Message;
                 svcResponse.ErrorType = ex.GetType().ToString();
             }
             e.Result = svcResponse;

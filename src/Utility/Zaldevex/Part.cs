@@ -38,7 +38,7 @@ namespace Zaldevex
                     }
 
                     // start gathering the next part...
-                    partName = line.Replace("p: ", string.Empty).Trim();
+                    partName = line.Substring(2).Trim();
                     chordsText = null;
                     linesInPart.Clear();
                 }
@@ -56,7 +56,7 @@ namespace Zaldevex
                         if (chordsText != null)
                             linesInPart.Add(Line.CreateChordsLine(chordsText));
 
-                        chordsText = line.Replace("c: ", string.Empty);
+                        chordsText = line.Substring(line.StartsWith("c: ") ? 3 : 2);
                     }
                 }
                 else if (line.StartsWith("w:")) // words
@@ -67,7 +67,7 @@ namespace Zaldevex
                         linesInPart.Clear();
                     }
 
-                    var wordsText = line.Replace("w: ", string.Empty);
+                    var wordsText = line.Substring(line.StartsWith("w: ") ? 3 : 2);
 
                     if (chordsText != null)
                     {

@@ -182,6 +182,7 @@ namespace Zaldevex
                         if (_pixelsScrolled > _pixelsToScroll)
                         {
                             _timeWaited = TimeSpan.Zero;
+                            _tmStartedScrolling = DateTime.Now;
                             _pixelsScrolled = 0;
                         }
                         else

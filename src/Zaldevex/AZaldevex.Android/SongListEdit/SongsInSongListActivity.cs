@@ -426,7 +426,8 @@ namespace Zaldevex   {
 				svc.DeleteSongLists (listOfOneId);
 
 				// Close this activity and return to the song lists activity
-				OnBackPressed();
+				SetResult (Android.App.Result.Ok, new Intent ());
+				Finish ();
 			}
 		}
 
