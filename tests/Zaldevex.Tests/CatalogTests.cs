@@ -156,7 +156,7 @@ public class CatalogTests
             Assert.IsType<SongActivity>(Host.CurrentActivity);
             Assert.Contains("404 (Not Found)", Status());
 
-            // the playback toolbar shows: its speed buttons still work and are kept
+            // the playback toolbar shows: its speed buttons still work
             string speed = App.View<TextView>("_lblScrollSpeed").Text;
             App.Tap("_imgSlow");
             Assert.NotEqual(speed, App.View<TextView>("_lblScrollSpeed").Text);
