@@ -2,7 +2,7 @@
 // https://www.songbook-data.example/zaldevex/data/... (_songs.dat, _catalog.dat, _app.dat and
 // <Artist>/<Artist> - <Title> - <Duration>.sng), which can't be reached here. ASP.NET Core's static
 // files serve the files of a data folder on 127.0.0.1 under /zaldevex/data/; the app is pointed at it by
-// ZALDEVEX_DATA_URL (see src/Utility/Zaldevex/DataAddress.cs).
+// ZALDEVEX_DATA_URL (see src/Utility/DataAddress.cs).
 using System.Reflection;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.FileProviders;
