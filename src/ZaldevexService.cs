@@ -1,6 +1,6 @@
 using Android.Content;
 
-using Zaldevex.Hosting;
+using YouTubeSearch;
 using Zaldevex.Utility;
 using System.ComponentModel;
 

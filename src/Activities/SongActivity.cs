@@ -13,7 +13,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using Debug = System.Diagnostics.Debug;
-using Zaldevex.Hosting;
+using YouTubeSearch;
 using Util=Zaldevex.Utility;
 
 namespace Zaldevex

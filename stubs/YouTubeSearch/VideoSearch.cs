@@ -3,7 +3,7 @@
 using System.Net.Http;
 using System.Text.RegularExpressions;
 
-namespace Zaldevex.Hosting
+namespace YouTubeSearch
 {
     /// <summary>
     /// One video found by a search
