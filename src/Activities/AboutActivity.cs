@@ -63,7 +63,7 @@ namespace Zaldevex
         {
             switch (item.ItemId)
             {
-                case global::Android.Resource.Id.Home:
+                case Android.Resource.Id.Home:
                     OnBackPressed();
                     return true;
             }
@@ -108,8 +108,8 @@ namespace Zaldevex
             ShowProgressBar(false);
             HideStatusMessage();
 
-            IZaldevexService _zaldevexService = (IZaldevexService)sender;
-            _zaldevexService.GetLatestAppVersionCompleted -= Svc_GetLatestAppVersionCompleted;
+            IZaldevexService svc = (IZaldevexService)sender;
+            svc.GetLatestAppVersionCompleted -= Svc_GetLatestAppVersionCompleted;
 
             if (!e.Success || !string.IsNullOrEmpty(e.Error))
             {
@@ -262,8 +262,8 @@ namespace Zaldevex
 
         private void InitializeCatalogVersion()
         {
-            IZaldevexService _zaldevexService = new ZaldevexService(FilesDir.Path);
-            CatalogVersion catalogVersion = _zaldevexService.GetCatalogVersion();
+            IZaldevexService svc = new ZaldevexService(FilesDir.Path);
+            CatalogVersion catalogVersion = svc.GetCatalogVersion();
             string catalogText = catalogVersion.VersionNumber == 0 ? "None" :
                 string.Format("Version {0}", catalogVersion.PublishedDate.ToString("yyyy.MM.dd"));
             _lblCatalogVersion = FindViewById<TextView>(Resource.Id._lblCatalogVersion);
@@ -308,8 +308,8 @@ namespace Zaldevex
 
         private void SetCatalogUpdateStatus()
         {
-            IZaldevexService _zaldevexService = new ZaldevexService(FilesDir.Path);
-            CatalogVersion catalogVersion = _zaldevexService.GetCatalogVersion();
+            IZaldevexService svc = new ZaldevexService(FilesDir.Path);
+            CatalogVersion catalogVersion = svc.GetCatalogVersion();
 
             UpdateStatus updateStatus = UpdateStatus.NotChecked;
             if (_lastRetrievedCatalogVersion != null)

@@ -73,7 +73,7 @@ namespace Zaldevex
 
             switch (item.ItemId)
             {
-                case global::Android.Resource.Id.Home:
+                case Android.Resource.Id.Home:
                     OnBackPressed();
                     return true;
 
@@ -108,7 +108,7 @@ namespace Zaldevex
             return base.OnOptionsItemSelected(item);
         }
 
-        protected override void OnActivityResult(int requestCode, [global::Android.Runtime.GeneratedEnum] Result resultCode, Intent data)
+        protected override void OnActivityResult(int requestCode, [Android.Runtime.GeneratedEnum] Result resultCode, Intent data)
         {
             if (resultCode == Result.Ok && requestCode == (int)RequestCode.Settings)
             {
@@ -229,8 +229,8 @@ namespace Zaldevex
             HideStatusMessage();
             HideKeyboard();
 
-            IZaldevexService _zaldevexService = (IZaldevexService)sender;
-            _zaldevexService.GetUnfavoritedSongsCompleted -= Svc_GetUnfavoritedSongsCompleted;
+            IZaldevexService svc = (IZaldevexService)sender;
+            svc.GetUnfavoritedSongsCompleted -= Svc_GetUnfavoritedSongsCompleted;
 
             if (!e.Success || !string.IsNullOrEmpty(e.Error))
             {
@@ -239,7 +239,7 @@ namespace Zaldevex
             }
 
             _adapter.ReplaceContents(e.Result);
-            _adapter.ApplySort(_zaldevexService.GetSongSortSpec());
+            _adapter.ApplySort(svc.GetSongSortSpec());
             _adapter.AllowSelection(true);
             _adapter.NotifyDataSetChanged();
 

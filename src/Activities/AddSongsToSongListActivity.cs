@@ -45,7 +45,7 @@ namespace Zaldevex
             if( menu.Size() == 0 ) {
                 // Create options menu
                 MenuInflater.Inflate( Resource.Menu.AddSongsToSongListOptionsMenu, menu );
-                if( (int)Android.OS.Build.VERSION.SdkInt >= 28 )
+                if( Build.VERSION.SdkInt >= BuildVersionCodes.P )
                     menu.SetGroupDividerEnabled( true );
                 _miShowSongDurations = menu.FindItem( Resource.Id._miShowSongDurations );
 
@@ -86,14 +86,14 @@ namespace Zaldevex
 
                 case Resource.Id._miSettings:
                     var stgIntent = new Intent( this, typeof( SettingsActivity ) );
-                    StartActivityForResult( stgIntent, 1 );
+                    StartActivityForResult( stgIntent, (int)RequestCode.Settings );
                     OverridePendingTransition( Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft );
                     return true;
             }
             return base.OnOptionsItemSelected( item );
         }
         protected override void OnActivityResult( int requestCode, Result resultCode, Intent data ) {
-            if( resultCode == Result.Ok && requestCode == 1 )
+            if( resultCode == Result.Ok && requestCode == (int)RequestCode.Settings )
                 GetSongs();
         }
         public override void OnBackPressed() {
@@ -190,7 +190,7 @@ namespace Zaldevex
 
             var svc = new ZaldevexService( FilesDir.Path );
             svc.AddSongsToSongList( SongList.Id, selectedSongs.Select( p => p.Info ) );
-            string msg = selectedSongs.Count() == 1 ? selectedSongs.ElementAt( 0 ).Info.Title : $"{selectedSongs.Count().ToString()} songs";
+            string msg = selectedSongs.Count() == 1 ? selectedSongs.ElementAt( 0 ).Info.Title : $"{selectedSongs.Count()} songs";
             msg = $"Added {msg}.";
             Toast.MakeText( this, msg, ToastLength.Short ).Show();
 

@@ -64,14 +64,14 @@ namespace Zaldevex
 
                 case Resource.Id._miSettings:
                     var stgIntent = new Intent( this, typeof( SettingsActivity ) );
-                    StartActivityForResult( stgIntent, 1 );
+                    StartActivityForResult( stgIntent, (int)RequestCode.Settings );
                     OverridePendingTransition( Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft );
                     return true;
             }
             return base.OnOptionsItemSelected( item );
         }
         protected override void OnActivityResult( int requestCode, Result resultCode, Intent data ) {
-            if( resultCode == Result.Ok && requestCode == 1 )
+            if( resultCode == Result.Ok && requestCode == (int)RequestCode.Settings )
                 GetArtists( false );
         }
         public override void OnBackPressed() {

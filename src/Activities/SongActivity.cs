@@ -80,7 +80,7 @@ namespace Zaldevex
 			// Load the main menu?
 			if (menu.Size () == 0) {
 				this.MenuInflater.Inflate (Resource.Menu.SongOptionsMenu, menu);
-				if (Android.OS.Build.VersionCodes.P <= Build.VERSION.SdkInt) {
+				if (Build.VERSION.SdkInt >= BuildVersionCodes.P) {
 					menu.SetGroupDividerEnabled (true);
 				}
 			}
@@ -127,7 +127,7 @@ namespace Zaldevex
 			case Resource.Id._miSettings:
 				this.PauseScrolling ();
 				var settingsIntent = new Intent(this, typeof(SettingsActivity));
-				this.StartActivityForResult (settingsIntent, 1);
+				this.StartActivityForResult (settingsIntent, (int)RequestCode.Settings);
 				this.OverridePendingTransition(Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft);
 				return true;
 			case Resource.Id._miLyricsOnly:
@@ -163,7 +163,7 @@ namespace Zaldevex
 
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
-			if (resultCode == Result.Ok && requestCode == 1) {
+			if (resultCode == Result.Ok && requestCode == (int)RequestCode.Settings) {
 				this.InitializeScroller();
 				this.ComputeLineWrap();
 				this.GetSongData(false);
@@ -342,7 +342,7 @@ namespace Zaldevex
 
 		private void ComputeLineWrap()
 		{
-			var settings = ((IZaldevexService)new ZaldevexService(this.FilesDir.Path)).GetSettings();
+			var settings = new ZaldevexService(this.FilesDir.Path).GetSettings();
 
 			int charWidth = this.GetCharWidthPixels();
 
@@ -356,7 +356,7 @@ namespace Zaldevex
 		{
 			var paint = new Android.Graphics.Paint();
 
-			var settings = ((IZaldevexService)new ZaldevexService(this.FilesDir.Path)).GetSettings();
+			var settings = new ZaldevexService(this.FilesDir.Path).GetSettings();
 			paint.TextSize = settings.SongFontSizeInSpUnits;
 
 			Typeface typeface = Typeface.CreateFromAsset(this.Assets, "fonts/RobotoMono-Bold.ttf");
@@ -422,7 +422,7 @@ namespace Zaldevex
 			anim.AnimationEnd += (object s, Animation.AnimationEndEventArgs eventArgs) => {
 
 				if (_scroller is SongScrollerContinuous) {
-					var settings = ((IZaldevexService)new ZaldevexService(this.FilesDir.Path)).GetSettings();
+					var settings = new ZaldevexService(this.FilesDir.Path).GetSettings();
 					int secondsToWait = this.IsPhone () ? settings.ContinuousScrollWaitSecPhone : settings.ContinuousScrollWaitSecTablet;
 
 					SongScrollerContinuous contScroller = (SongScrollerContinuous)_scroller;
@@ -569,10 +569,10 @@ namespace Zaldevex
 			_layoutPlaybackToolbar.Visibility = ViewStates.Visible;
 			_layoutParts.Visibility = ViewStates.Visible;
 
-			Action stopAnim = () => {
+			Action recordSongHeight = () => {
 				_songHeight = _layoutParts.Height;
 			};
-			_layoutParts.Post (stopAnim);
+			_layoutParts.Post (recordSongHeight);
         }
 
         void Svc_SearchYouTubeCompleted (object sender, ZaldevexServiceResponse<List<VideoInformation>> e) 

@@ -26,7 +26,7 @@ namespace Zaldevex   {
 
 		#region Helper Classes
 
-		private enum Result	{
+		private enum Request	{
 			RetrieveSongInfoCompleted = 1,
 			AddSyncOrDemoSongToSongListCompleted,
 			SettingsCompleted
@@ -46,7 +46,7 @@ namespace Zaldevex   {
 			public override void OnSelectedChanged(RecyclerView.ViewHolder viewHolder, int actionState)	{
 
 				if (viewHolder != null)	{
-					((SongListViewItemControl)viewHolder.ItemView).NotifyDrag(actionState == 2);
+					((SongListViewItemControl)viewHolder.ItemView).NotifyDrag(actionState == ItemTouchHelper.ActionStateDrag);
 				}
 			}
 
@@ -66,7 +66,7 @@ namespace Zaldevex   {
 					var targetItemControl = ((SongListViewItemControl)target.ItemView);
 
 					_adapter.MoveBefore (itemControl.Song, targetItemControl.Song);
-					((IZaldevexService)new ZaldevexService (_activity.FilesDir.Path)).SwapSongPositions (SongList.Id, itemControl.Song.Song.Info.SongListMemberId, targetItemControl.Song.Song.Info.SongListMemberId);
+					new ZaldevexService (_activity.FilesDir.Path).SwapSongPositions (SongList.Id, itemControl.Song.Song.Info.SongListMemberId, targetItemControl.Song.Song.Info.SongListMemberId);
 				}
 				return false;
 			}
@@ -193,7 +193,7 @@ namespace Zaldevex   {
 			case Resource.Id._miSettings:
 
 				var intent = new Intent(this, typeof(SettingsActivity));
-				StartActivityForResult(intent, (int)Result.SettingsCompleted);
+				StartActivityForResult(intent, (int)Request.SettingsCompleted);
 				OverridePendingTransition(Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft);
 				return true;
 			}
@@ -206,9 +206,9 @@ namespace Zaldevex   {
 
 				switch (requestCode)	{
 
-				case (int)Result.RetrieveSongInfoCompleted:
-				case (int)Result.AddSyncOrDemoSongToSongListCompleted:
-				case (int)Result.SettingsCompleted:
+				case (int)Request.RetrieveSongInfoCompleted:
+				case (int)Request.AddSyncOrDemoSongToSongListCompleted:
+				case (int)Request.SettingsCompleted:
 
 					// Repopulate the list
 					GetSongs();
@@ -312,7 +312,7 @@ namespace Zaldevex   {
 		private void ShowHideEmptyStateMessage()	{
 
 			// Should we show the empty state message?
-			var shouldShowIt = !((IZaldevexService)new ZaldevexService(FilesDir.Path)).SongListContainsSongs(SongList.Id);
+			var shouldShowIt = !new ZaldevexService(FilesDir.Path).SongListContainsSongs(SongList.Id);
 
 			if (shouldShowIt)	{
 				ClearSearchView();
@@ -368,7 +368,7 @@ namespace Zaldevex   {
 
 				if (msgBoxResult == MessageBox.Result.Yes)	{
 
-					((IZaldevexService)new ZaldevexService(FilesDir.Path)).RemoveSongsFromSongList(SongList.Id, _idsOfSongsBeingRemoved);
+					new ZaldevexService(FilesDir.Path).RemoveSongsFromSongList(SongList.Id, _idsOfSongsBeingRemoved);
 
 					// Clear this checkbox, because it can cause a problem when we clear the search view below
 					_chkSelectAll.Checked = false;
@@ -393,7 +393,7 @@ namespace Zaldevex   {
 
 			AddSongsToSongListActivity.SongList = SongList;
 			var intent = new Intent (this, typeof(AddSongsToSongListActivity));
-			StartActivityForResult(intent, (int)Result.AddSyncOrDemoSongToSongListCompleted);
+			StartActivityForResult(intent, (int)Request.AddSyncOrDemoSongToSongListCompleted);
 			OverridePendingTransition(Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft);
 		}
 
@@ -521,7 +521,7 @@ namespace Zaldevex   {
 			// Activate the song
 			SongActivity.Song = songViewModel.Song;
 			var intent = new Intent(this, typeof(SongActivity));
-			StartActivityForResult(intent, (int)Result.RetrieveSongInfoCompleted);
+			StartActivityForResult(intent, (int)Request.RetrieveSongInfoCompleted);
 			OverridePendingTransition(Resource.Animation.SlideInFromRight, Resource.Animation.SlideOutToLeft);
 		}
 

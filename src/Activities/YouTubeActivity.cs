@@ -69,7 +69,6 @@ namespace Zaldevex 	{
 			_webView.LoadUrl("about:blank");
 		
 			// Close this activity
-			var intent = new Intent ();
 			Finish ();
 		}
 

@@ -24,9 +24,6 @@ namespace Zaldevex
         public Android.Speech.Tts.TextToSpeech _tts;
         protected int _busyLevel;
 
-        private static Java.Lang.Thread.IUncaughtExceptionHandler defaultHandler;
-        private static Java.Lang.Thread.IUncaughtExceptionHandler exceptionHandler;
-
         public static Color StandardBlue => Color.Rgb( 22, 96, 187 ); // #1660BB
 
         protected override void OnCreate( Android.OS.Bundle savedInstanceState ) {

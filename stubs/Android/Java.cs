@@ -72,14 +72,6 @@ namespace Java.Lang
 		{
 		}
 	}
-
-	public class Thread : Object
-	{
-		public interface IUncaughtExceptionHandler
-		{
-			void UncaughtException(Thread t, Throwable e);
-		}
-	}
 }
 
 namespace Java.Util

@@ -34,11 +34,6 @@ namespace Android.OS
 
 			public static BuildVersionCodes SdkInt => BuildVersionCodes.P;
 		}
-
-		public class VersionCodes : Java.Lang.Object
-		{
-			public const BuildVersionCodes P = BuildVersionCodes.P;
-		}
 	}
 
 	public static class SystemClock
