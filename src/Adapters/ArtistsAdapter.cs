@@ -50,8 +50,8 @@ namespace Zaldevex   {
 
 			var artist = _filteredArtists.ElementAt(position);
 
-			var songViewHolder = (ArtistListViewItemControl)holder.ItemView;
-			songViewHolder.Update (_artistClickedHandler, _filteredArtists.ElementAt (position));
+			var artistControl = (ArtistListViewItemControl)holder.ItemView;
+			artistControl.Update (_artistClickedHandler, artist);
 
 		}
 

@@ -71,9 +71,7 @@ namespace Zaldevex
 		{
 			View view = new SongListViewItemControl(parent.Context);
 
-			var viewHolder = new ViewHolder(view);
-
-			return viewHolder;			
+			return new ViewHolder(view);
 		}
 		public class ViewHolder : RecyclerView.ViewHolder
 		{

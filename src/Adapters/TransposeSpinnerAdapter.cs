@@ -37,7 +37,7 @@ namespace Zaldevex
 			var transposeTextView = (TextView)view;
 			transposeTextView.Text = _transposeItems[position];
 
-			int transposeAmount = position - 5;
+			int transposeAmount = position + SongHeaderControl.MIN_TRANSPOSITION;
 
 			string disabledColor = "#DAA520";
 			string upColor = "#7fff00";			
@@ -69,7 +69,7 @@ namespace Zaldevex
 
 			transposeTextView.SetTextColor(Color.ParseColor(disabledColor));
 
-			int transposeAmount = position - 5;
+			int transposeAmount = position + SongHeaderControl.MIN_TRANSPOSITION;
 
 			if (transposeAmount == SelectedTranspose && transposeAmount != 0)
 			{

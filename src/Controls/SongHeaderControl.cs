@@ -154,7 +154,7 @@ namespace Zaldevex
 		}
 
 		private const int MAX_CAPO_POSITION = 11;
-		private const int MIN_TRANSPOSITION = -5;
+		internal const int MIN_TRANSPOSITION = -5;
 		private const int MAX_TRANSPOSITION = 6;
 
 		private bool _hasSong;

@@ -69,8 +69,8 @@ namespace Zaldevex
             _song = song;
 
             bool selected = _song.AllowSelection && _song.Selected;
-            Drawable backgound = this.Resources.GetDrawable(selected ? Resource.Drawable.SelectedListViewItemBackground : Resource.Drawable.StandardListViewItemBackground);
-            _layoutRoot.SetBackgroundDrawable(backgound);
+            Drawable background = this.Resources.GetDrawable(selected ? Resource.Drawable.SelectedListViewItemBackground : Resource.Drawable.StandardListViewItemBackground);
+            _layoutRoot.SetBackgroundDrawable(background);
 
             _imgSong.SetBackgroundResource(song.Song.Attributes.IsFavorite ? Resource.Drawable.song_favorite_128 : Resource.Drawable.song_128);
 
@@ -93,8 +93,8 @@ namespace Zaldevex
 
         public void NotifyDrag(bool dragging)
         {
-            Drawable backgound = this.Resources.GetDrawable(dragging ? Resource.Drawable.SelectedListViewItemBackground : Resource.Drawable.StandardListViewItemBackground);
-            _layoutRoot.SetBackgroundDrawable(backgound);
+            Drawable background = this.Resources.GetDrawable(dragging ? Resource.Drawable.SelectedListViewItemBackground : Resource.Drawable.StandardListViewItemBackground);
+            _layoutRoot.SetBackgroundDrawable(background);
         }
 
         private void _chkSelect_Click(object sender, EventArgs e)

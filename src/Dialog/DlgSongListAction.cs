@@ -222,7 +222,7 @@ namespace Zaldevex
 			InputMethodManager imm = (InputMethodManager)_ctx.GetSystemService(Context.InputMethodService);
 
 			View v = _dlg.CurrentFocus;
-			if (v == null) v = new View((ZaldevexActivity)_ctx);
+			if (v == null) v = new View(_ctx);
 
 			imm.HideSoftInputFromWindow(v.WindowToken, 0);
 		}
