@@ -12,39 +12,39 @@ namespace Zaldevex
             string chordType;
             GetChordNameAndType(chord, out chordName, out chordType);
 
-            List<string> noteNames1 = new List<string> { "C", "C#", "D", "D#", "E", "F", "F#", "G", "G#", "A", "A#", "B" };
-            List<string> noteNames2 = new List<string> { "C", "Db", "D", "Eb", "E", "F", "Gb", "G", "Ab", "A", "Bb", "B" };
+            List<string> sharpNoteNames = new List<string> { "C", "C#", "D", "D#", "E", "F", "F#", "G", "G#", "A", "A#", "B" };
+            List<string> flatNoteNames = new List<string> { "C", "Db", "D", "Eb", "E", "F", "Gb", "G", "Ab", "A", "Bb", "B" };
 
             int index = -1;
-            if (noteNames1.Contains(chordName))
+            if (sharpNoteNames.Contains(chordName))
             {
-                index = noteNames1.IndexOf(chordName) + notes;
+                index = sharpNoteNames.IndexOf(chordName) + notes;
                 if (index < 0)
                 {
                     index = -index;
-                    index = noteNames1.Count - index;
+                    index = sharpNoteNames.Count - index;
                 }
-                else if (index >= noteNames1.Count)
+                else if (index >= sharpNoteNames.Count)
                 {
-                    index -= noteNames1.Count;
+                    index -= sharpNoteNames.Count;
                 }
 
-                return noteNames1[index] + chordType;
+                return sharpNoteNames[index] + chordType;
             }
-            else if (noteNames2.Contains(chordName))
+            else if (flatNoteNames.Contains(chordName))
             {
-                index = noteNames2.IndexOf(chordName) + notes;
+                index = flatNoteNames.IndexOf(chordName) + notes;
                 if (index < 0)
                 {
                     index = -index;
-                    index = noteNames2.Count - index;
+                    index = flatNoteNames.Count - index;
                 }
-                else if (index >= noteNames2.Count)
+                else if (index >= flatNoteNames.Count)
                 {
-                    index -= noteNames2.Count;
+                    index -= flatNoteNames.Count;
                 }
 
-                return noteNames2[index] + chordType;
+                return flatNoteNames[index] + chordType;
             }
 
             return chord;

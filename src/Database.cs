@@ -462,7 +462,7 @@ namespace Zaldevex
             return new SongAttributes
             {
                 UseSteppedScrolling = true,
-                StepByStepSpeed = Settings.DefaultStepBystepScrollSpeed,
+                StepByStepSpeed = Settings.DefaultStepByStepScrollSpeed,
                 ContinuousSpeed = Settings.DefaultContinuousScrollSpeed
             };
         }
@@ -595,7 +595,7 @@ namespace Zaldevex
                             foreach (Guid id in _songListMembership.Keys)
                             {
                                 writer.Write(id.ToString().ToLower());
-                                writer.Write(_songListMembership[id].Count());
+                                writer.Write(_songListMembership[id].Count);
                                 foreach (SongInfo songInfo in _songListMembership[id])
                                 {
                                     writer.Write(songInfo.SongListMemberId.ToString().ToLower());

@@ -8,7 +8,7 @@ namespace Zaldevex
         const string Signature = "sdb"; // readable from hex editor
         const int Version = 1;
 
-        public static int DefaultStepBystepScrollSpeed => 90;
+        public static int DefaultStepByStepScrollSpeed => 90;
         public static int DefaultContinuousScrollSpeed => 50;
         public static int DefaultContinuationLineIndent => 2;
         public static int DefaultExtraCharactersPerLine => 0;

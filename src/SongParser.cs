@@ -91,9 +91,9 @@ namespace Zaldevex
             {
                 var tuningInfo = $"# Tuning: {tuning}";
                 if (tuningNote != string.Empty)
-                    tuningInfo += ($", {tuningNote}");
+                    tuningInfo += $", {tuningNote}";
 
-                linesInSong.Add($"{tuningInfo}");
+                linesInSong.Add(tuningInfo);
             }
 
             AddLineMarkers(linesInWiki);

@@ -120,7 +120,7 @@ internal class ZaldevexService : IZaldevexService
 
 
     /// <summary>
-    /// An event that's fired when the GetFavoritesAsync function is complete.
+    /// An event that's fired when the GetFavoriteSongsAsync function is complete.
     /// </summary>
     public event EventHandler<ZaldevexServiceResponse<List<Song>>>? GetFavoriteSongsCompleted;
 
@@ -213,14 +213,14 @@ internal class ZaldevexService : IZaldevexService
             try
             {
                 EnsureInitialized();
-                var favorites = SongStore.GetAll(_dataFolder!, _database!, false).Result.ToList();
-                foreach (var song in favorites)
+                var songs = SongStore.GetAll(_dataFolder!, _database!, false).Result.ToList();
+                foreach (var song in songs)
                 {
                     var attr = _database!.GetSongAttributes(song);
                     song.SetUserProperties(attr);
                 }
 
-                svcResponse.Result = favorites.Where(p => p.Attributes.IsFavorite).OrderBy(p => p.Info.Title).ThenBy(p => p.Info.Artist).ToList();
+                svcResponse.Result = songs.Where(p => p.Attributes.IsFavorite).OrderBy(p => p.Info.Title).ThenBy(p => p.Info.Artist).ToList();
             }
             catch (Exception ex)
             {
@@ -363,8 +363,7 @@ internal class ZaldevexService : IZaldevexService
             try
             {
                 var search = new VideoSearch();
-                var searchResults = search.SearchQuery(searchFor, 1, 0);
-                svcResponse.Result = searchResults;
+                svcResponse.Result = search.SearchQuery(searchFor, 1, 0);
             }
             catch (Exception ex)
             {
@@ -391,7 +390,7 @@ internal class ZaldevexService : IZaldevexService
     public void GetLatestAppVersionAsync()
     {
         var worker = new BackgroundWorker();
-        worker.DoWork += async (sender, e) =>
+        worker.DoWork += (sender, e) =>
         {
             var svcResponse = new ZaldevexServiceResponse<AppVersion>();
             try
@@ -427,7 +426,7 @@ internal class ZaldevexService : IZaldevexService
     public void GetLatestCatalogVersionAsync()
     {
         var worker = new BackgroundWorker();
-        worker.DoWork += async (sender, e) =>
+        worker.DoWork += (sender, e) =>
         {
             var svcResponse = new ZaldevexServiceResponse<CatalogVersion>();
             try
@@ -945,7 +944,7 @@ internal class ZaldevexService : IZaldevexService
         var songListInfos = _database!.GetSongLists();
         foreach (var songListInfo in songListInfos)
         {
-            if (string.IsNullOrEmpty(songName) || string.IsNullOrWhiteSpace(songName))
+            if (string.IsNullOrWhiteSpace(songName))
             {
                 list.Add(songListInfo);
                 continue;

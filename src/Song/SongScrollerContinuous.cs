@@ -182,9 +182,7 @@ namespace Zaldevex
                 else
                 {
                     InformClientNumberOfSecondsLeftToWait(0);
-#pragma warning disable CS0618 // Type or member is obsolete
-                    if (_scrollView.CanScrollVertically(1))                    
-#pragma warning restore CS0618 // Type or member is obsolete
+                    if (_scrollView.CanScrollVertically(1))
                     {
                         _scrollView.SmoothScrollBy(0, _scrollHeight);
                     }

@@ -14,7 +14,7 @@ namespace Zaldevex
         private int _pixelsScrolled = 0;
         private Timer _timer = null;
 
-        private int _scrollSpeed = Settings.DefaultStepBystepScrollSpeed;
+        private int _scrollSpeed = Settings.DefaultStepByStepScrollSpeed;
         private TimeSpan _timeToWait = TimeSpan.Zero;
         private TimeSpan _timeWaited = TimeSpan.Zero;
         private DateTime _tmStartedScrolling = DateTime.MinValue;
@@ -51,7 +51,7 @@ namespace Zaldevex
             }
             set
             {
-                if (value > 0 & value <= 100)
+                if (value > 0 && value <= 100)
                 {
                     _pctStepSize = value;
                     _pixelsToScroll = (_activity.Resources.DisplayMetrics.HeightPixels * _pctStepSize / 100);
@@ -155,8 +155,8 @@ namespace Zaldevex
 
         private void SetTimeToWaitFromScrollSpeed()
         {
-            int msecsToWait = 240 - 240 * _scrollSpeed / 100;
-            _timeToWait = TimeSpan.FromSeconds(msecsToWait);
+            int secsToWait = 240 - 240 * _scrollSpeed / 100;
+            _timeToWait = TimeSpan.FromSeconds(secsToWait);
         }
 
         private void _scrollTimer_Elapsed(object sender, ElapsedEventArgs e)
